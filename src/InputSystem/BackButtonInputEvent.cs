@@ -1,0 +1,7 @@
+namespace InputSystem {
+    /// <summary>
+    /// Class for broadcasting back button presses.
+    /// </summary>
+    public class BackButtonInputEvent : InputEvent {
+    }
+}

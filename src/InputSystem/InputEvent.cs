@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace InputSystem {
+    /// <summary>
+    /// Base object for various input events.
+    /// </summary>
+    public abstract class InputEvent {
+    }
+}

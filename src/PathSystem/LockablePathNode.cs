@@ -1,0 +1,20 @@
+namespace PathSystem
+{
+
+public class LockablePathNode : PooledBehavior
+{
+
+  /// <summary>
+  /// Locked is zero, so a node starts locked until lockedState is set.
+  /// </summary>
+  public enum LockedState { Locked = 0, Unlocked = 1 }
+
+  public LockedState lockedState { get; protected set; }
+
+  public virtual void Unlock()
+  {
+  }
+
+}
+
+}
