@@ -3,7 +3,7 @@ using FullSerializer;
 
 public static class SerializationE
     {
-    public static DataType FromJson<DataType> (string serialized) where DataType : class {
+    public static DataType FromJson<DataType> (this string serialized) where DataType : class {
         fsData data = fsJsonParser.Parse (serialized);
         object deserialized = null;
         fsSerializer _serializer = new fsSerializer();
@@ -13,7 +13,7 @@ public static class SerializationE
         return deserialized as DataType;
     }
 
-    public static string ToJson<DataType> (DataType obj) where DataType : class {
+    public static string ToJson<DataType> (this DataType obj) where DataType : class {
         fsSerializer _serializer = new fsSerializer();
         fsData data;
         _serializer.TrySerialize (typeof (DataType), obj, out data).AssertSuccessWithoutWarnings ();

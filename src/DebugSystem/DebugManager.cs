@@ -3,13 +3,8 @@ using AssetSystem;
 using UserInterface_Old;
 using System;
 
-using Formation;
 using AdvancedInspector;
-using SpawnSystem;
 using ConfigSystem;
-using ShopSystem;
-using MissionSystem;
-using Utils;
 using DebugSystem;
 
 namespace DebugSystem {
@@ -53,10 +48,8 @@ public class DebugManager : Singleton<DebugManager> {
 		}
 	}
 	
-	/// <summary>
-	/// Empty, so CheckDebugGesture is never polled from here.
-	/// </summary>
-	protected void Update() {	
+	protected void Update() {
+		CheckDebugGesture();
 	}
 	#endregion
 }

@@ -1,6 +1,5 @@
 using System;
 using MaterialUI;
-using Scrolls;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -89,10 +88,10 @@ public class VariantTestUI : PooledBehavior {
             return;
         }
 
-        _active = true;
         // FindIndex returns -1 when the active id is not among this test's variants.
         var variantDataIndex = _data.variants.FindIndex(v => v.id == variantId);
         _variantsDropdown.currentlySelected = variantDataIndex;
+        _active = true;
     }
     #endregion
 

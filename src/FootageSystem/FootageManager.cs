@@ -1,5 +1,4 @@
 using Interfaces;
-using Spine;
 using UnityEngine;
 
 namespace FootageSystem {

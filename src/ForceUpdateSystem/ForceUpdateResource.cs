@@ -1,7 +1,6 @@
 using AssetSystem;
 using Interfaces;
 using UnityEngine;
-using Utils;
 
 namespace ForceUpdateSystem {
 /// <summary>

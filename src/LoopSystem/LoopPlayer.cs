@@ -53,7 +53,7 @@ namespace LoopSystem
                 var conductorBeat = Conductor.instance.audioBeat - beatOffset;
                 // Wrapping keeps the beat in [0, duration) even when the offset pushes the
                 // conductor beat negative, e.g. beat 2 with offset 5 on an 8-beat loop gives 5.
-                var currentBeat = MathE.Mod(conductorBeat, loop.duration);
+                var currentBeat = MathE.AbsMod(conductorBeat, loop.duration);
                 return currentBeat;
             }
         }

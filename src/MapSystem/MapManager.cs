@@ -176,6 +176,7 @@ namespace MapSystem
         
         public void SelectNode(string nodeId)
         {
+            SelectNode(FindNode(rootNode, nodeId) ?? throw new Exception("No node found with id " + nodeId));
         }
 
         public IPromise SelectNodeAnimated(MapNode node)
@@ -231,7 +232,8 @@ namespace MapSystem
 
         public IPromise SelectNodeAnimated(string nodeId)
         {
-            return Promise.Resolved();
+            var node = FindNode(rootNode, nodeId);
+            return node != null ? SelectNodeAnimated(node) : Promise.Rejected(new Exception("No node found with id " + nodeId));
         }
         
         public IPromise SelectNodeThroughHierarchyAnimated(MapNode node)
@@ -262,7 +264,8 @@ namespace MapSystem
 
         public IPromise SelectNodeThroughHierarchyAnimated(string nodeId)
         {
-            return Promise.Resolved();
+            var node = FindNode(rootNode, nodeId);
+            return node != null ? SelectNodeThroughHierarchyAnimated(node) : Promise.Rejected(new Exception("No node found with id " + nodeId));
         }
 
         public IPromise SelectParentNode()
@@ -292,7 +295,22 @@ namespace MapSystem
 
         protected void OnCaptureModeChanged(FootageManager.CaptureMode previousMode)
         {
-            _backButton.alpha = FootageManager.instance.captureMode == FootageManager.CaptureMode.Normal ? 1 : 0;
+            _backButton.alpha = FootageManager.instance.captureMode == FootageManager.CaptureMode.None ? 1 : 0;
+        }
+
+        protected MapNode FindNode(MapNode node, string nodeId)
+        {
+            if (node.id == nodeId)
+                return node;
+
+            foreach (var childNode in node.children)
+            {
+                var foundNode = FindNode(childNode, nodeId);
+                if (foundNode != null)
+                    return foundNode;
+            }
+
+            return null;
         }
 
         protected void ResetView()

@@ -89,6 +89,7 @@ namespace MapSystem
 
         public virtual void Hide(bool immediately = false)
         {
+            visibilityState = VisibilityState.Hidden;
         }
 
         public virtual void Initialize(string id)
@@ -140,14 +141,20 @@ namespace MapSystem
 
         public virtual void Show(bool immediately = false)
         {
+            visibilityState = VisibilityState.Visible;
         }
 
         public void ShowWithChildren(bool immediately = false)
         {
+            Show(immediately);
+            foreach (var child in children)
+                child.ShowWithChildren(immediately);
         }
 
         protected void HideChildren()
         {
+            foreach (var child in children)
+                child.Hide();
         }
 
         protected override void AwakeBehavior()
@@ -160,12 +167,15 @@ namespace MapSystem
 
         protected void ShowChildren()
         {
+            foreach (var child in children)
+                child.Show();
         }
 
         protected abstract void ShowOverlay();
 
         public virtual void Unlock(bool immediately = false)
         {
+            lockedState = LockedState.Unlocked;
         }
 
         /// <summary>

@@ -18,10 +18,10 @@ namespace NoiseSystem
 			get { return _frequency; }
 			set
 			{
-				_frequency = value;
 				// Position is brought up to date under the old frequency before the new one
 				// applies, so changing frequency never jumps the position.
 				UpdatePosition();
+				_frequency = value;
 			}
 		}
 		

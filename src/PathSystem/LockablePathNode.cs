@@ -1,7 +1,7 @@
 namespace PathSystem
 {
 
-public class LockablePathNode : PooledBehavior
+public class LockablePathNode : PathNode
 {
 
   /// <summary>
@@ -13,6 +13,7 @@ public class LockablePathNode : PooledBehavior
 
   public virtual void Unlock()
   {
+    lockedState = LockedState.Unlocked;
   }
 
 }

@@ -77,7 +77,7 @@ public class PathManager : Singleton<PathManager>
   [AdvancedInspector.Inspect]
   public Vector2 viewPositionRange
   {
-    get { return Vector2.zero; }
+    get { return new Vector2(GetViewPositionForNode(GetNode(0)), GetViewPositionForNode(GetNode(numNodes - 1))); }
   }
 
   [AdvancedInspector.Inspect]
@@ -112,6 +112,8 @@ public class PathManager : Singleton<PathManager>
 
   public void RemoveAllNodes()
   {
+    _nodes.ForEach(node => PoolManager.instance.Reclaim(node));
+    _nodes.Clear();
   }
 
   public IPromise SelectNode( PathNode node )
@@ -129,6 +131,8 @@ public class PathManager : Singleton<PathManager>
 
   public void FocusNode( PathNode node )
   {
+    _positionTween.KillAndReset(false);
+    viewPosition = GetViewPositionForNode(node);
   }
 
   public IPromise FocusNodeAnimated( PathNode node )

@@ -30,12 +30,22 @@ public class PathNode : PooledBehavior
   {
   }
 
+  public override void OnReclaim()
+  {
+    base.OnReclaim();
+    ReclaimOverlay();
+  }
+
   protected virtual void SpawnOverlay()
   {
+    _overlay = PoolManager.instance.SpawnAndAttach<PathNodeOverlay>("Path/NodeOverlay", PathManager.instance.overlayCanvas.gameObject);
+    _overlay.Initialize(this);
   }
 
   protected virtual void ReclaimOverlay()
   {
+    PoolManager.instance.Reclaim(_overlay);
+    _overlay = null;
   }
 
 }

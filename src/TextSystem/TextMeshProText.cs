@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
 using AdvancedInspector;
+using Extensions;
 
 namespace TextSystem
 {

@@ -377,13 +377,18 @@ namespace UserInterface {
         block.interactive = true;
         UIBlockContainer container = ContainerForBlock(block);
         promise = container.AnimateTo(GetCollapsedBlockPosition(blockIndex), Vector3.zero,
-          collapsedBlockTargetScale);
+          collapsedBlockTargetScale, 0.0f);
         blockIndex++;
       }
       return promise;
     }
 
     protected void UpdateCloseButton() {
+      if (hasExpandedBlocks && _expandedBlocks[_expandedBlocks.Count - 1].collapsible) {
+        _closeButton.ShowFade();
+      } else {
+        _closeButton.HideFade();
+      }
     }
 
     protected void UpdateContainer() {
@@ -407,7 +412,7 @@ namespace UserInterface {
         block.interactive = blockIndex == _expandedBlocks.Count - 1;
         UIBlockContainer container = ContainerForBlock(block);
         promise = container.AnimateTo(GetExpandedBlockPosition(blockIndex), Vector3.zero,
-          expandedBlockTargetScale, shadowOpacity: 1.0f
+          expandedBlockTargetScale, 1.0f
         );
         blockIndex++;
       }

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using UserInterface;
 using UserInterface_Old;
 
 namespace PulseSystem.Examples

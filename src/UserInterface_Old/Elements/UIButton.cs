@@ -1,3 +1,4 @@
+using System;
 using ConfigSystem;
 using RSG;
 using DG.Tweening;
@@ -16,5 +17,29 @@ namespace UserInterface_Old.Elements {
     // Declarations
 
     [SerializeField] [NotNull] protected Button _button;
+
+    // Properties
+
+    /// <summary>
+    /// Invoked when the button is clicked, if set.
+    /// </summary>
+    public Action callback {
+      get; set;
+    }
+
+    // Lifecycle
+
+    protected override void AwakeBehavior() {
+      base.AwakeBehavior();
+      _button.onClick.AddListener(OnClicked);
+    }
+
+    // Events
+
+    private void OnClicked() {
+      if (callback != null) {
+        callback();
+      }
+    }
   }
 }

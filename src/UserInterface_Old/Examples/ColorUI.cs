@@ -1,4 +1,5 @@
 using UnityEngine;
+using UserInterface_Old.Elements;
 
 namespace UserInterface_Old.Examples {
 

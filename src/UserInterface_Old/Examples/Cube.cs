@@ -33,7 +33,7 @@ namespace UserInterface_Old.Examples {
 
     protected void ShowUI() {
       UIWindow window = UIManager.instance.CreateAndShowWindow("CubeUI");
-      CubeUI cubeUI = window.GetComponent<CubeUI>();
+      ColorUI cubeUI = window.GetComponent<ColorUI>();
       // Links the created window back to the cube that opened it.
       cubeUI.cube = this;
     }

@@ -1,0 +1,57 @@
+// Stand-in for UnityEngine (Unity engine): Application, Screen, Debug (console plus a log list) and PlayerPrefs (in memory).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Application
+    {
+        public static string version { get; set; } = "1.0.0";
+        public static string identifier { get; set; } = "com.DefaultCompany.Games";
+        public static readonly List<string> openedURLs = new List<string>();
+
+        public static void OpenURL(string url) => openedURLs.Add(url);
+
+        internal static void Reset()
+        {
+            version = "1.0.0";
+            identifier = "com.DefaultCompany.Games";
+            openedURLs.Clear();
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width { get; set; } = 1920;
+        public static int height { get; set; } = 1080;
+    }
+
+    public static class Debug
+    {
+        // Every message logged since the last Engine.Reset, prefixed by its level.
+        public static readonly List<string> logs = new List<string>();
+
+        public static void Log(object message, Object context = null) => Write("Log", message);
+        public static void LogWarning(object message, Object context = null) => Write("Warning", message);
+        public static void LogError(object message, Object context = null) => Write("Error", message);
+
+        static void Write(string level, object message)
+        {
+            var line = level + ": " + message;
+            logs.Add(line);
+            Console.WriteLine(line);
+        }
+    }
+
+    public static class PlayerPrefs
+    {
+        static readonly Dictionary<string, string> _values = new Dictionary<string, string>();
+
+        public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out var v) ? v : defaultValue;
+        public static void SetString(string key, string value) => _values[key] = value;
+        public static bool HasKey(string key) => _values.ContainsKey(key);
+        public static void DeleteKey(string key) => _values.Remove(key);
+        public static void DeleteAll() => _values.Clear();
+        public static void Save() { }
+    }
+}

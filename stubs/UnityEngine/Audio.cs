@@ -1,0 +1,69 @@
+// Stand-in for UnityEngine (Unity engine): AudioClip, AudioSource and AudioListener (silent; playback time advances with frames).
+namespace UnityEngine
+{
+    public class AudioClip : Object
+    {
+        public int samples { get; private set; }
+        public int channels { get; private set; }
+        public int frequency { get; private set; }
+        public float length => frequency > 0 ? (float)samples / frequency : 0f;
+
+        AudioClip() { }
+
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+    }
+
+    public class AudioListener : Behaviour
+    {
+        // Pauses every AudioSource while true.
+        public static bool pause { get; set; }
+        public static float volume { get; set; } = 1f;
+    }
+
+    public class AudioSource : Behaviour
+    {
+        float _time;
+        bool _playing, _paused;
+
+        [field: SerializeField] public AudioClip clip { get; set; }
+        [field: SerializeField] public float pitch { get; set; } = 1f;
+        [field: SerializeField] public float volume { get; set; } = 1f;
+        [field: SerializeField] public bool loop { get; set; }
+        [field: SerializeField] public bool mute { get; set; }
+        [field: SerializeField] public bool playOnAwake { get; set; } = true;
+        public bool isPlaying => _playing && !_paused;
+        public float time
+        {
+            get => _time;
+            set => _time = clip != null ? Mathf.Clamp(value, 0f, clip.length) : 0f;
+        }
+
+        // Play restarts a playing source; otherwise it starts from the current time (0 after Stop).
+        public void Play()
+        {
+            if (clip == null) return;
+            if (_playing) _time = 0f;
+            _playing = true;
+            _paused = false;
+        }
+
+        public void Stop() { _playing = false; _paused = false; _time = 0f; }
+        public void Pause() { if (_playing) _paused = true; }
+        public void UnPause() { _paused = false; }
+
+        void OnEnable() { if (playOnAwake) Play(); }
+        void OnDisable() { Stop(); }
+
+        // Audio runs on real time: Time.timeScale does not slow it, AudioListener.pause halts it.
+        void Update()
+        {
+            if (!isPlaying || AudioListener.pause) return;
+            if (clip == null || clip.length <= 0f) { Stop(); return; }
+            _time += Time.unscaledDeltaTime * pitch;
+            if (_time < clip.length) return;
+            if (loop) _time %= clip.length;
+            else Stop();
+        }
+    }
+}
