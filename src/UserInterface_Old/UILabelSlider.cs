@@ -22,12 +22,10 @@ namespace UserInterface_Old {
     /// Set(null, null) detaches the slider from its value.
     /// </summary>
     public void Set(Func<float> getter, Action<float> setter) {
-      // The setter is attached after the slider takes the getter's value, so binding writes nothing.
-      _setter = null;
-      if (getter != null) {
-        _slider.value = getter();
-      }
       _setter = setter;
+      if (getter != null) {
+        _slider.SetValueWithoutNotify(getter());
+      }
     }
 
     // Lifecycle

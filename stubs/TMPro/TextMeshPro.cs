@@ -21,7 +21,7 @@ namespace TMPro
             {
                 if (_fontMaterial == null)
                 {
-                    _fontMaterial = new Material((Shader)null);
+                    _fontMaterial = new Material(Shader.Find("TextMeshPro/Distance Field"));
                     _fontMaterial.SetColor("_FaceColor", Color.white);
                     _fontMaterial.SetColor("_GlowColor", new Color(0, 1, 0, 0.5f));
                 }
