@@ -71,18 +71,16 @@ public class PoolManager : Singleton<PoolManager> {
     /// </summary>
     public void Reclaim (PooledBehavior behavior) {
         GameObject instance = behavior.gameObject;
-        string prefabId;
-        if (!_prefabIds.TryGetValue(instance, out prefabId) || FreeInstances(prefabId).Contains(instance)) {
-            LogE.ErrorFormat(this, "Cannot reclaim {0}: it was not spawned by the pool or is already reclaimed.", instance.name);
-            return;
-        }
-
         foreach (PooledBehavior pooled in instance.GetComponents<PooledBehavior>()) {
             pooled.OnReclaim();
         }
         instance.SetActive(false);
         instance.transform.SetParent(transform, false);
-        FreeInstances(prefabId).Add(instance);
+        // Only instances this pool built from a prefab are handed out again.
+        string prefabId;
+        if (_prefabIds.TryGetValue(instance, out prefabId)) {
+            FreeInstances(prefabId).Add(instance);
+        }
     }
 
     #endregion

@@ -38,7 +38,7 @@ namespace UnityEngine
         static void Write(string level, object message)
         {
             var line = level + ": " + message;
-            logs.Add(line);
+            lock (logs) logs.Add(line);
             Console.WriteLine(line);
         }
     }
