@@ -21,7 +21,6 @@ namespace Games.Tests {
       public void DestroyElementsInRange (float start, float end) => log.Add(FormattableString.Invariant($"-{start},{end}"));
     }
 
-    static T[] Live<T> () where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
     static void Click (Component root, string child) => root.transform.Find(child).GetComponent<Button>().onClick.Invoke();
     static Touch Finger (int id, TouchPhase phase, float x = 100) => new Touch { fingerId = id, position = new Vector2(x, 200), phase = phase };
 
@@ -41,18 +40,18 @@ namespace Games.Tests {
       DebugManager.instance.EnsureAwoken();
       Input.PressKey(KeyCode.D);
       Engine.Frame();
-      var main = Assert.Single(Live<DebugUI>());
+      var main = Assert.Single(UnityEngine.Object.FindObjectsOfType<DebugUI>());
       Assert.Same(UIManager.instance.transform, main.transform.parent);
       Input.SetTouches(Finger(0, TouchPhase.Stationary), Finger(1, TouchPhase.Stationary), Finger(2, TouchPhase.Ended));
       Engine.Frame();
-      Assert.Single(Live<DebugUI>());
+      Assert.Single(UnityEngine.Object.FindObjectsOfType<DebugUI>());
       Input.SetTouches(Finger(0, TouchPhase.Stationary), Finger(1, TouchPhase.Stationary), Finger(2, TouchPhase.Stationary), Finger(3, TouchPhase.Ended));
       Engine.Frame();
-      Assert.Equal(2, Live<DebugUI>().Length);
+      Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<DebugUI>().Length);
       Click(main, "ConfigButton");
-      Assert.Single(Live<ConfigUI>());
+      Assert.Single(UnityEngine.Object.FindObjectsOfType<ConfigUI>());
       Click(main, "CustomControlsButton");
-      Assert.Contains(Live<UIWindow>(), w => w.name.StartsWith("CustomControlsUI"));
+      Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIWindow>(), w => w.name.StartsWith("CustomControlsUI"));
       ConfigManager.instance.AddOverrides(new ConfigData { strings = new Dictionary<string, string> { ["settings.languageOverride"] = "French" } });
       Click(main, "LanguageButton");
       Assert.Equal("French", I2.Loc.LocalizationManager.CurrentLanguage);
@@ -66,7 +65,7 @@ namespace Games.Tests {
       variants.SetVariant("map.theme", "map.theme.night");
       var window = UIManager.instance.CreateAndShowWindow("Debug/ConfigUI");
       Engine.Frame();
-      var rows = Live<VariantTestUI>();
+      var rows = UnityEngine.Object.FindObjectsOfType<VariantTestUI>();
       Assert.Equal(variants.tests.Select(t => t.id), rows.Select(r => r.testId));
       Assert.Equal("map.theme.night", variants.GetVariant("map.theme"));
       Assert.Equal("map.theme.night", rows[2].selectedVariantId);
@@ -83,9 +82,9 @@ namespace Games.Tests {
       toggle.isOn = false;
       Assert.Null(variants.GetVariant("onboarding.flow"));
       window.Close();
-      Assert.Empty(Live<VariantTestUI>());
+      Assert.Empty(UnityEngine.Object.FindObjectsOfType<VariantTestUI>());
       UIManager.instance.CreateAndShowWindow("Debug/ConfigUI");
-      Assert.Equal(3, Live<VariantTestUI>().Length);
+      Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<VariantTestUI>().Length);
       Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Error"));
     }
 
@@ -111,7 +110,7 @@ namespace Games.Tests {
       Demo();
       Input.SetTouches(Finger(0, TouchPhase.Began));
       Engine.RunFor(0.3f);
-      var pointer = Assert.Single(Live<DemoPointer>());
+      var pointer = Assert.Single(UnityEngine.Object.FindObjectsOfType<DemoPointer>());
       Assert.Equal(Vector3.one, pointer.transform.localScale);
       Input.SetTouches(Finger(0, TouchPhase.Moved, 300));
       Engine.Frame();
@@ -130,11 +129,11 @@ namespace Games.Tests {
       var demo = Demo();
       Input.SetTouches(Finger(0, TouchPhase.Began));
       Engine.Frame();
-      Assert.Empty(Live<DemoPointer>());
+      Assert.Empty(UnityEngine.Object.FindObjectsOfType<DemoPointer>());
       demo.isEnabled = true;
       Input.SetTouches(Finger(1, TouchPhase.Began), Finger(0, TouchPhase.Moved));
       Engine.Frame();
-      var pointer = Assert.Single(Live<DemoPointer>());
+      var pointer = Assert.Single(UnityEngine.Object.FindObjectsOfType<DemoPointer>());
       demo.isEnabled = false;
       Engine.RunFor(0.3f);
       Assert.False(pointer.gameObject.activeSelf);

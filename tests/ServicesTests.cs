@@ -47,7 +47,7 @@ namespace Games.Tests {
       Assert.Equal(new[] { Reason.SignatureInvalid }, failures);
       Assert.Equal(0, succeeded);
       // The stand-in store, answering the manager with a product of another type than Consumable.
-      UnityPurchasing.Initialize(iap, ConfigurationBuilder.Instance(StandardPurchasingModule.Instance()).AddProduct("pass", (ProductType)1));
+      UnityPurchasing.Initialize(iap, ConfigurationBuilder.Instance(StandardPurchasingModule.Instance()).AddProduct("pass", ProductType.NonConsumable));
       iap.MakePurchase("pass");
       Assert.Single(failures);
     }

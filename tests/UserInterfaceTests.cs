@@ -17,7 +17,6 @@ using OldButton = UserInterface_Old.Elements.UIButton;
 
 namespace Games.Tests {
   public class UserInterfaceTests {
-    static T[] Live<T> () where T : Component => Object.FindObjectsOfType<T>().Where(c => c.gameObject.activeInHierarchy).ToArray();
     static CanvasGroup Group (string name = "Group") => new GameObject(name).AddComponent<CanvasGroup>();
     static Button NewButton () => new GameObject("Button").AddComponent<Button>();
     static void Click (Component root, string child) => root.transform.Find(child).GetComponent<Button>().onClick.Invoke();
@@ -61,7 +60,7 @@ namespace Games.Tests {
       examples.SpawnCollapsedTestBlock();
       examples.SpawnExpandedTestBlock();
       Engine.RunFor(2);
-      var blocks = Live<TestUIBlock>();
+      var blocks = Object.FindObjectsOfType<TestUIBlock>();
       Assert.Equal(new[] { State.Collapsed, State.Collapsed, State.Expanded }, blocks.Select(b => b.state));
       Assert.Equal(new Vector3(-0.08125f, Box(blocks[0]).position.y, -0.25f), Box(blocks[0]).position);
       Assert.Equal(0.08125f, Box(blocks[1]).position.x, 3);
@@ -194,7 +193,7 @@ namespace Games.Tests {
       var menu = Make<UIMenuButtonManager>("Menu", "_button", Make<OldButton>("MenuButton", "_canvasGroup", Group(), "_button", menuButton));
       var cube = Make<Cube>("Cube", "_meshRenderer", new GameObject("Mesh").AddComponent<MeshRenderer>());
       menuButton.onClick.Invoke();
-      var color = Assert.Single(Live<ColorUI>());
+      var color = Assert.Single(Object.FindObjectsOfType<ColorUI>());
       var window = color.GetComponent<UIWindow>();
       Assert.Same(UserInterface_Old.UIManager.instance.transform, window.transform.parent);
       Click(color, "ColorButton");

@@ -95,7 +95,7 @@ namespace Lines3D {
 
             // One point per segment on a full circle (the line loops); a partial arc gets one more so
             // it ends at endDegrees: 0 to 90 with 3 segments gives 0, 30, 60 and 90.
-            var nPoints = Mathf.Repeat( startDegrees, 360f ) == Mathf.Repeat( endDegrees, 360f ) ? segments : segments + 1;
+            var nPoints = loop ? segments : segments + 1;
 
             if( points.Count != nPoints ) {
                 VectorE.Resize( points, nPoints );

@@ -19,7 +19,7 @@ namespace DG.Tweening {
     // Linear, then In/Out/InOut of each curve family in that order (see Tween.Evaluate).
     public enum Ease {
         Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic,
-        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc
+        InQuart, OutQuart, InOutQuart, InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo
     }
 
     public abstract class Tween {
@@ -75,7 +75,6 @@ namespace DG.Tweening {
             switch (family) {
                 case 0: return 1f - MathF.Cos(t * MathF.PI / 2f);
                 case 5: return t <= 0f ? 0f : MathF.Pow(2f, 10f * t - 10f);
-                case 6: return 1f - MathF.Sqrt(1f - t * t);
                 default: return MathF.Pow(t, family + 1);
             }
         }

@@ -24,13 +24,11 @@ namespace Firebase.Messaging
 
     public sealed class MessageReceivedEventArgs : EventArgs
     {
-        public MessageReceivedEventArgs(FirebaseMessage message) { Message = message; }
         public FirebaseMessage Message { get; }
     }
 
     public sealed class TokenReceivedEventArgs : EventArgs
     {
-        public TokenReceivedEventArgs(string token) { Token = token; }
         public string Token { get; }
     }
 
@@ -38,10 +36,9 @@ namespace Firebase.Messaging
     {
         public static bool TokenRegistrationOnInitEnabled { get; set; } = true;
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-        public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
+        public static event EventHandler<MessageReceivedEventArgs> MessageReceived { add { } remove { } }
 
         public static int tokenReceivedHandlers { get { return TokenReceived?.GetInvocationList().Length ?? 0; } }
-        public static int messageReceivedHandlers { get { return MessageReceived?.GetInvocationList().Length ?? 0; } }
     }
 }
 

@@ -22,7 +22,6 @@ namespace FullSerializer {
     public struct fsResult {
         string _error;
 
-        public bool Succeeded => _error == null;
         public bool Failed => _error != null;
 
         internal static fsResult Fail(string error) => new fsResult { _error = error };

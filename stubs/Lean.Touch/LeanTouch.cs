@@ -9,7 +9,6 @@ namespace Lean.Touch
     {
         public int Index;
         public float Age;
-        public Vector2 StartScreenPosition;
         public Vector2 LastScreenPosition;
         public Vector2 ScreenPosition;
         internal float movement;
@@ -50,7 +49,7 @@ namespace Lean.Touch
                 if (finger == null || touch.phase == TouchPhase.Began)
                 {
                     if (finger != null) { Fingers.Remove(finger); up.Remove(finger); }
-                    finger = new LeanFinger { Index = touch.fingerId, StartScreenPosition = touch.position, LastScreenPosition = touch.position, ScreenPosition = touch.position };
+                    finger = new LeanFinger { Index = touch.fingerId, LastScreenPosition = touch.position, ScreenPosition = touch.position };
                     Fingers.Add(finger);
                 }
                 else

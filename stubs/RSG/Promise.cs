@@ -12,7 +12,6 @@ namespace RSG {
 
     public interface IPromise<PromisedT> {
         IPromise Then(Action<PromisedT> onResolved);
-        IPromise<PromisedT> Catch(Action<Exception> onRejected);
     }
 
     internal enum PromiseState { Pending, Rejected, Resolved }
@@ -109,35 +108,12 @@ namespace RSG {
 
         public void Reject(Exception ex) => _s.Settle(PromiseState.Rejected, ex);
 
-        public static IPromise<PromisedT> Resolved(PromisedT value) {
-            var p = new Promise<PromisedT>();
-            p.Resolve(value);
-            return p;
-        }
-
-        public static IPromise<PromisedT> Rejected(Exception ex) {
-            var p = new Promise<PromisedT>();
-            p.Reject(ex);
-            return p;
-        }
-
         public IPromise Then(Action<PromisedT> onResolved) {
             var result = new Promise();
             _s.OnSettled(() => {
                 if (_s.state == PromiseState.Rejected) { result.Reject(_s.error); return; }
                 try { onResolved(_value); } catch (Exception e) { result.Reject(e); return; }
                 result.Resolve();
-            });
-            return result;
-        }
-
-        // Passes the value on; after a handled rejection resolves with the default value.
-        public IPromise<PromisedT> Catch(Action<Exception> onRejected) {
-            var result = new Promise<PromisedT>();
-            _s.OnSettled(() => {
-                if (_s.state == PromiseState.Resolved) { result.Resolve(_value); return; }
-                try { onRejected(_s.error); } catch (Exception e) { result.Reject(e); return; }
-                result.Resolve(default);
             });
             return result;
         }

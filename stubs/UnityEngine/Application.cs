@@ -31,9 +31,9 @@ namespace UnityEngine
         // Every message logged since the last Engine.Reset, prefixed by its level.
         public static readonly List<string> logs = new List<string>();
 
-        public static void Log(object message, Object context = null) => Write("Log", message);
-        public static void LogWarning(object message, Object context = null) => Write("Warning", message);
-        public static void LogError(object message, Object context = null) => Write("Error", message);
+        public static void Log(object message) => Write("Log", message);
+        public static void LogWarning(object message) => Write("Warning", message);
+        public static void LogError(object message) => Write("Error", message);
 
         static void Write(string level, object message)
         {
@@ -49,9 +49,6 @@ namespace UnityEngine
 
         public static string GetString(string key, string defaultValue = "") => _values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetString(string key, string value) => _values[key] = value;
-        public static bool HasKey(string key) => _values.ContainsKey(key);
-        public static void DeleteKey(string key) => _values.Remove(key);
         public static void DeleteAll() => _values.Clear();
-        public static void Save() { }
     }
 }

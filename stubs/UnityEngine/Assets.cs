@@ -12,19 +12,8 @@ namespace UnityEngine
     {
         readonly Dictionary<string, Color> _colors = new Dictionary<string, Color>();
 
-        public Shader shader { get; set; }
+        public Material(Shader shader) { }
 
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            shader = source.shader;
-            name = source.name;
-            foreach (var kv in source._colors) _colors[kv.Key] = kv.Value;
-        }
-
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-
-        public bool HasProperty(string name) => _colors.ContainsKey(name);
         public Color GetColor(string name) => _colors.TryGetValue(name, out var c) ? c : default;
         public void SetColor(string name, Color value) { _colors[name] = value; }
     }
@@ -42,7 +31,6 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         // In pixels from the rect's bottom-left corner, as Unity reports it.
         public Vector2 pivot { get; private set; }
@@ -52,7 +40,6 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) => new Sprite
         {
-            texture = texture,
             rect = rect,
             pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height),
             pixelsPerUnit = pixelsPerUnit,

@@ -4,35 +4,31 @@ namespace UnityEngine
     public class AudioClip : Object
     {
         public int samples { get; private set; }
-        public int channels { get; private set; }
         public int frequency { get; private set; }
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
 
         AudioClip() { }
 
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+            new AudioClip { name = name, samples = lengthSamples, frequency = frequency };
     }
 
     public class AudioListener : Behaviour
     {
         // Pauses every AudioSource while true.
         public static bool pause { get; set; }
-        public static float volume { get; set; } = 1f;
     }
 
     public class AudioSource : Behaviour
     {
         float _time;
-        bool _playing, _paused;
+        bool _playing;
 
         [field: SerializeField] public AudioClip clip { get; set; }
         [field: SerializeField] public float pitch { get; set; } = 1f;
-        [field: SerializeField] public float volume { get; set; } = 1f;
         [field: SerializeField] public bool loop { get; set; }
-        [field: SerializeField] public bool mute { get; set; }
         [field: SerializeField] public bool playOnAwake { get; set; } = true;
-        public bool isPlaying => _playing && !_paused;
+        public bool isPlaying => _playing;
         public float time
         {
             get => _time;
@@ -45,12 +41,9 @@ namespace UnityEngine
             if (clip == null) return;
             if (_playing) _time = 0f;
             _playing = true;
-            _paused = false;
         }
 
-        public void Stop() { _playing = false; _paused = false; _time = 0f; }
-        public void Pause() { if (_playing) _paused = true; }
-        public void UnPause() { _paused = false; }
+        public void Stop() { _playing = false; _time = 0f; }
 
         void OnEnable() { if (playOnAwake) Play(); }
         void OnDisable() { Stop(); }

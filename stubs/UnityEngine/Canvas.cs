@@ -8,7 +8,6 @@ namespace UnityEngine
         [SerializeField] float _alpha = 1f;
 
         public float alpha { get => _alpha; set => _alpha = Mathf.Clamp01(value); }
-        [field: SerializeField] public bool interactable { get; set; } = true;
         [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
     }
 }

@@ -12,18 +12,12 @@ namespace UnityEngine
 
         public GameObject gameObject => _gameObject;
         public Transform transform => _gameObject.transform;
-        public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentInChildren<T>(includeInactive);
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public T GetComponentInParent<T>(bool includeInactive = false) => _gameObject.GetComponentInParent<T>(includeInactive);
+        public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
+        public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
 
-        internal virtual bool enabledSelf => true;
-
-        // Awake when the object first becomes active, then OnEnable/OnDisable as the component turns on and off.
+        // Awake when the object first becomes active, then OnEnable/OnDisable as it turns on and off.
         internal void Refresh()
         {
             var go = _gameObject;
@@ -33,7 +27,7 @@ namespace UnityEngine
                 _awoken = true;
                 Send("Awake");
             }
-            bool on = !_destroyed && _awoken && go.activeInHierarchy && enabledSelf;
+            bool on = !_destroyed && _awoken && go.activeInHierarchy;
             if (on && !_onEnabled) { _onEnabled = true; Send("OnEnable"); }
             else if (!on && _onEnabled) { _onEnabled = false; Send("OnDisable"); }
         }
@@ -64,20 +58,7 @@ namespace UnityEngine
         internal void Send(string name) => Message(GetType(), name)?.Invoke(this, BindingFlags.DoNotWrapExceptions, null, null, null);
     }
 
-    public class Behaviour : Component
-    {
-        internal bool _enabled = true;
-
-        public bool enabled
-        {
-            get => _enabled;
-            set { if (_enabled == value) return; _enabled = value; Refresh(); }
-        }
-
-        public bool isActiveAndEnabled => _enabled && _gameObject.activeInHierarchy;
-
-        internal override bool enabledSelf => _enabled;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour { }
 }

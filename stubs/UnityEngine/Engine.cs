@@ -84,7 +84,6 @@ namespace UnityEngine
 
         public static float time => (float)_time;
         public static float unscaledTime => (float)_unscaledTime;
-        public static float realtimeSinceStartup => (float)_unscaledTime;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static int frameCount { get; private set; }

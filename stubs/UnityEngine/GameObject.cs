@@ -12,12 +12,7 @@ namespace UnityEngine
         internal bool _asset;
         readonly Transform _transform;
 
-        public GameObject() : this("New Game Object") { }
-
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (var t in components) AddComponent(t);
-        }
+        public GameObject(string name) : this(name, false) { }
 
         internal GameObject(string name, bool asset)
         {
@@ -29,7 +24,6 @@ namespace UnityEngine
         }
 
         public Transform transform => _transform;
-        public GameObject gameObject => this;
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => _activeSelf;
@@ -72,32 +66,24 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        public T GetComponentInChildren<T>(bool includeInactive = false)
+        public T GetComponentInChildren<T>()
         {
-            var all = GetComponentsInChildren<T>(includeInactive);
+            var all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : default;
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        public T[] GetComponentsInChildren<T>()
         {
             var list = new List<T>();
-            Collect(list, includeInactive);
+            Collect(list);
             return list.ToArray();
         }
 
-        void Collect<T>(List<T> list, bool includeInactive)
+        void Collect<T>(List<T> list)
         {
-            if (!includeInactive && !activeInHierarchy) return;
+            if (!activeInHierarchy) return;
             foreach (var c in _components) if (c is T t) list.Add(t);
-            foreach (var child in _transform._children) child._gameObject.Collect(list, includeInactive);
-        }
-
-        public T GetComponentInParent<T>(bool includeInactive = false)
-        {
-            for (var t = _transform; t != null; t = t._parent)
-                if (includeInactive || t._gameObject.activeInHierarchy)
-                    foreach (var c in t._gameObject._components) if (c is T found) return found;
-            return default;
+            foreach (var child in _transform._children) child._gameObject.Collect(list);
         }
 
         #endregion

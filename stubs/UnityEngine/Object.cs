@@ -28,7 +28,6 @@ namespace UnityEngine
         static bool IsNull(Object o) => o is null || o._destroyed;
         public static bool operator ==(Object a, Object b) => IsNull(a) || IsNull(b) ? IsNull(a) && IsNull(b) : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         #region Destroy and find
 
@@ -43,13 +42,9 @@ namespace UnityEngine
             else obj._destroyed = true;
         }
 
-        public static void DontDestroyOnLoad(Object target) { }
-
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var o in Live(type)) return o;
+            foreach (var o in Live(typeof(T))) return (T)o;
             return null;
         }
 
@@ -60,11 +55,12 @@ namespace UnityEngine
             return list.ToArray();
         }
 
+        // As in Unity: objects active in the hierarchy and their components, enabled or not.
         static IEnumerable<Object> Live(Type type)
         {
             foreach (var go in Engine._objects.ToArray())
             {
-                if (go._destroyed) continue;
+                if (go._destroyed || !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
                 foreach (var c in go._components.ToArray())
                     if (!c._destroyed && type.IsInstanceOfType(c)) yield return c;
@@ -74,13 +70,10 @@ namespace UnityEngine
         #endregion
         #region Instantiate
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
-        static Object Clone(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
+        static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var source = original is Component oc ? oc._gameObject : original as GameObject;
@@ -98,9 +91,8 @@ namespace UnityEngine
             clone._name = source._name + "(Clone)";
             Transform st = source.transform, ct = clone.transform;
             ct.localScale = st.localScale;
-            ct.localPosition = position ?? (parent == null || worldPositionStays ? st.position : st.localPosition);
-            ct.localRotation = rotation ?? (parent == null || worldPositionStays ? st.rotation : st.localRotation);
-            if (parent != null) ct.SetParent(parent, worldPositionStays);
+            ct.localPosition = position ?? st.position;
+            ct.localRotation = rotation ?? st.rotation;
             clone.MakeLive();
             return original is Component ? map[original] : clone;
         }
@@ -132,7 +124,6 @@ namespace UnityEngine
         // Unity's serialized fields: public or [SerializeField], not static, readonly, [NonSerialized] or of an unserializable type.
         static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
-            if (from is Behaviour b) ((Behaviour)to)._enabled = b._enabled;
             for (var t = from.GetType(); t != null && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                     if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && Serializable(f.FieldType))

@@ -10,7 +10,7 @@ namespace UnityEngine
 
         public float aspect => (float)Screen.width / Screen.height;
 
-        // The first enabled camera on an active object.
+        // The first camera on an active object.
         public static Camera main
         {
             get
@@ -18,7 +18,7 @@ namespace UnityEngine
                 foreach (var go in Engine._objects)
                     if (go.activeInHierarchy)
                         foreach (var c in go._components)
-                            if (c is Camera cam && cam._enabled && !cam._destroyed) return cam;
+                            if (c is Camera cam && !cam._destroyed) return cam;
                 return null;
             }
         }
@@ -49,15 +49,11 @@ namespace UnityEngine
 
         public Vector3 origin { get; set; }
         public Vector3 direction { get => _direction; set => _direction = value.normalized; }
-        public Vector3 GetPoint(float distance) => origin + _direction * distance;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider != null ? collider.transform : null;
     }
 
     public static class Physics
@@ -78,7 +74,7 @@ namespace UnityEngine
                     if (c is Collider col && col.enabled && !col._destroyed && col.Intersect(ray, out float d) && d <= best)
                     {
                         best = d;
-                        hitInfo = new RaycastHit { collider = col, point = ray.GetPoint(d), distance = d };
+                        hitInfo = new RaycastHit { collider = col };
                     }
             }
             return hitInfo.collider != null;
@@ -96,10 +92,8 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] Vector3 m_Size = Vector3.one;
 
-        public Vector3 center { get => m_Center; set => m_Center = value; }
         public Vector3 size { get => m_Size; set => m_Size = value; }
 
         // Slab test in the box's local space; the map is affine, so the ray parameter stays the world distance.
@@ -110,7 +104,7 @@ namespace UnityEngine
             float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)
             {
-                float lo = m_Center[i] - Math.Abs(m_Size[i]) * 0.5f, hi = m_Center[i] + Math.Abs(m_Size[i]) * 0.5f;
+                float hi = Math.Abs(m_Size[i]) * 0.5f, lo = -hi;
                 if (Math.Abs(d[i]) < 1e-9f)
                 {
                     if (o[i] < lo || o[i] > hi) { distance = 0f; return false; }
@@ -127,17 +121,13 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
-        [SerializeField] Vector3 m_Center;
         [SerializeField] float m_Radius = 0.5f;
-
-        public Vector3 center { get => m_Center; set => m_Center = value; }
-        public float radius { get => m_Radius; set => m_Radius = value; }
 
         internal override bool Intersect(Ray ray, out float distance)
         {
             var s = transform.lossyScale;
             float r = m_Radius * Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
-            var oc = ray.origin - transform.TransformPoint(m_Center);
+            var oc = ray.origin - transform.position;
             float b = Vector3.Dot(oc, ray.direction), c = oc.sqrMagnitude - r * r, disc = b * b - c;
             distance = -b - (float)Math.Sqrt(Math.Max(disc, 0f));
             return disc >= 0f && c > 0f && distance >= 0f;
@@ -148,13 +138,7 @@ namespace UnityEngine
     {
         static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI" };
 
-        public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask) => mask.value;
-        public static implicit operator LayerMask(int mask) => new LayerMask { value = mask };
-
         public static int NameToLayer(string layerName) => layerName == null ? -1 : Array.IndexOf(_names, layerName);
-        public static string LayerToName(int layer) => layer >= 0 && layer < _names.Length ? _names[layer] ?? "" : "";
 
         public static int GetMask(params string[] layerNames)
         {

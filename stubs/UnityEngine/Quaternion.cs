@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine (Unity engine): Quaternion (left-handed, Euler order Z, X, Y).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -51,7 +50,6 @@ namespace UnityEngine
         public static float Angle(Quaternion a, Quaternion b) =>
             2f * MathF.Acos(MathF.Min(MathF.Abs(Dot(a, b)), 1f)) * Mathf.Rad2Deg;
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
         public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
         {
             Vector3 f = forward.normalized;
@@ -90,6 +88,5 @@ namespace UnityEngine
         public bool Equals(Quaternion o) => x.Equals(o.x) && y.Equals(o.y) && z.Equals(o.z) && w.Equals(o.w);
         public override bool Equals(object o) => o is Quaternion q && Equals(q);
         public override int GetHashCode() => HashCode.Combine(x, y, z, w);
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F5}, {1:F5}, {2:F5}, {3:F5})", x, y, z, w);
     }
 }

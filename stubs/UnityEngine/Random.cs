@@ -35,8 +35,5 @@ namespace UnityEngine
         public static float value => (NextUInt() & 0x7FFFFF) / (float)0x7FFFFF;
 
         public static float Range(float min, float max) => min + (max - min) * value;
-
-        // min included, max excluded (returns min when max <= min).
-        public static int Range(int min, int max) => max > min ? min + (int)(NextUInt() % (uint)(max - min)) : min;
     }
 }

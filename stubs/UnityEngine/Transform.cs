@@ -16,8 +16,6 @@ namespace UnityEngine
         #region Hierarchy
 
         public Transform parent { get => _parent; set => SetParent(value, true); }
-        public int childCount => _children.Count;
-        public Transform GetChild(int index) => _children[index];
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
         public void SetParent(Transform p) => SetParent(p, true);
@@ -73,12 +71,10 @@ namespace UnityEngine
             set => _localRotation = _parent is null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
 
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -93,11 +89,8 @@ namespace UnityEngine
         }
 
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public void Translate(Vector3 translation) => position += TransformDirection(translation);
-
-        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 
         public void LookAt(Vector3 worldPosition, Vector3 worldUp)
         {

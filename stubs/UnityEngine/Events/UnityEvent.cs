@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 
         internal void AddPersistentListener(Object target, MethodInfo method) { persistent.Add((target, method)); }
 
-        public int GetPersistentEventCount() => persistent.Count;
-
         // Runs the persistent listeners first (as Unity does); a destroyed target is skipped.
         protected void InvokePersistent(bool hasArg, object arg)
         {
@@ -37,8 +35,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction> _calls = new List<UnityAction>();
 
         public void AddListener(UnityAction call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
 
         public void Invoke()
         {
@@ -52,8 +48,6 @@ namespace UnityEngine.Events
         readonly List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) { _calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { _calls.Remove(call); }
-        public void RemoveAllListeners() { _calls.Clear(); }
 
         public void Invoke(T0 arg0)
         {

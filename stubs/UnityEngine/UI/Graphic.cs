@@ -10,14 +10,8 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
-
-        [SerializeField] Sprite m_Sprite;
-        [SerializeField] Type m_Type = Type.Simple;
         [SerializeField] float m_FillAmount = 1f;
 
-        public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-        public Type type { get => m_Type; set => m_Type = value; }
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
     }
 

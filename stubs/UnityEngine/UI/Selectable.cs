@@ -27,15 +27,10 @@ namespace UnityEngine.UI
 
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public bool isOn { get => m_IsOn; set => Set(value, true); }
-
-        public void SetIsOnWithoutNotify(bool value) { Set(value, false); }
-
-        void Set(bool value, bool notify)
+        public bool isOn
         {
-            if (m_IsOn == value) return;
-            m_IsOn = value;
-            if (notify) onValueChanged.Invoke(m_IsOn);
+            get => m_IsOn;
+            set { if (m_IsOn == value) return; m_IsOn = value; onValueChanged.Invoke(m_IsOn); }
         }
     }
 
@@ -45,14 +40,12 @@ namespace UnityEngine.UI
 
         [SerializeField] float m_MinValue;
         [SerializeField] float m_MaxValue = 1f;
-        [SerializeField] bool m_WholeNumbers;
         [SerializeField] protected float m_Value;
         [SerializeField] SliderEvent m_OnValueChanged = new SliderEvent();
 
         public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
         public virtual float value { get => m_Value; set => Set(value, true); }
 
         public virtual void SetValueWithoutNotify(float input) { Set(input, false); }
@@ -60,7 +53,6 @@ namespace UnityEngine.UI
         protected virtual void Set(float input, bool notify)
         {
             float v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers) v = Mathf.Round(v);
             if (m_Value == v) return;
             m_Value = v;
             if (notify) m_OnValueChanged.Invoke(v);
