@@ -8,8 +8,6 @@ using System.Collections.Generic;
 public class PoolManager : Singleton<PoolManager> {
     #region Variables
 
-    protected Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
-
     /// <summary>
     /// Reclaimed instances waiting to be spawned again, by prefab id.
     /// </summary>
@@ -96,14 +94,9 @@ public class PoolManager : Singleton<PoolManager> {
     }
 
     protected GameObject LoadPrefab (string prefabId) {
-        GameObject prefab;
-        if (!_prefabs.TryGetValue(prefabId, out prefab)) {
-            prefab = Resources.Load<GameObject>(prefabId);
-            if (prefab == null) {
-                LogE.ErrorFormat(this, "Could not load prefab with id: {0}.", prefabId);
-                return null;
-            }
-            _prefabs[prefabId] = prefab;
+        GameObject prefab = Resources.Load<GameObject>(prefabId);
+        if (prefab == null) {
+            LogE.ErrorFormat(this, "Could not load prefab with id: {0}.", prefabId);
         }
         return prefab;
     }

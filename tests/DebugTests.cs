@@ -21,7 +21,6 @@ namespace Games.Tests {
       public void DestroyElementsInRange (float start, float end) => log.Add(FormattableString.Invariant($"-{start},{end}"));
     }
 
-    static void Click (Component root, string child) => root.transform.Find(child).GetComponent<Button>().onClick.Invoke();
     static Touch Finger (int id, TouchPhase phase, float x = 100) => new Touch { fingerId = id, position = new Vector2(x, 200), phase = phase };
 
     static DemoTouchesManager Demo () {
@@ -48,12 +47,12 @@ namespace Games.Tests {
       Input.SetTouches(Finger(0, TouchPhase.Stationary), Finger(1, TouchPhase.Stationary), Finger(2, TouchPhase.Stationary), Finger(3, TouchPhase.Ended));
       Engine.Frame();
       Assert.Equal(2, UnityEngine.Object.FindObjectsOfType<DebugUI>().Length);
-      Click(main, "ConfigButton");
+      Host.Click(main, "ConfigButton");
       Assert.Single(UnityEngine.Object.FindObjectsOfType<ConfigUI>());
-      Click(main, "CustomControlsButton");
+      Host.Click(main, "CustomControlsButton");
       Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIWindow>(), w => w.name.StartsWith("CustomControlsUI"));
       ConfigManager.instance.AddOverrides(new ConfigData { strings = new Dictionary<string, string> { ["settings.languageOverride"] = "French" } });
-      Click(main, "LanguageButton");
+      Host.Click(main, "LanguageButton");
       Assert.Equal("French", I2.Loc.LocalizationManager.CurrentLanguage);
     }
 

@@ -1,5 +1,4 @@
 // The host's part for the tests: what a scene and the player do, on the engine stand-in.
-using System.Reflection;
 using UnityEngine;
 using UserInterface;
 using UserInterface.Examples;
@@ -24,13 +23,7 @@ namespace Games.Tests {
 
     public static void Set (object target, string field, object value) => Program.Set(target, field, value);
 
-    public static T Get<T> (object target, string field) {
-      for (var type = target.GetType(); type != null; type = type.BaseType) {
-        var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-        if (info != null) return (T)info.GetValue(target);
-      }
-      throw new System.MissingFieldException(target.GetType().Name, field);
-    }
+    public static T Get<T> (object target, string field) => (T)Program.Field(target, field).GetValue(target);
 
     /// <summary>
     /// An object that stays inactive until the test has wired it and calls SetActive(true).
@@ -41,6 +34,11 @@ namespace Games.Tests {
       if (parent != null) gameObject.transform.SetParent(parent);
       return gameObject;
     }
+
+    /// <summary>
+    /// Clicks the Button on a child of |root|, as a press on it would.
+    /// </summary>
+    public static void Click (Component root, string child) => root.transform.Find(child).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
 
     /// <summary>
     /// One finger down for a frame and up on the next, at a screen point.

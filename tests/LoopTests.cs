@@ -23,7 +23,7 @@ namespace Games.Tests {
 
     static AudioSource[] Sources () => AudioManager.instance.GetComponentsInChildren<AudioSource>();
 
-    [Fact] // 15 Loops: LoopSystemTests loads loop.1..3 and plays them through LoopManager in step with the conductor's beat; StopAll
+    [Fact] // 15 Loops: LoopSystemTests loads loop.1..3 and plays them through LoopManager in step with the conductor's beat, also after a latency change; StopAll
     public void LoopSystemTestsPlay () {
       Engine.Reset();
       Listen();
@@ -38,6 +38,8 @@ namespace Games.Tests {
         Assert.Equal(1.5f / player.loop.tempo, source.pitch);
         Assert.Equal(player.currentTime, source.time, 0.05f);
       }
+      Conductor.instance.audioLatency = 0.2f;
+      Assert.All(players, p => Assert.Equal(p.currentTime, Sources().Single(s => s.name == p.loop.id).time, 0.02f));
       test.StopAll();
       Assert.Equal(played, stopped);
       Assert.Empty(Sources());

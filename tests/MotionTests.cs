@@ -147,8 +147,7 @@ namespace Games.Tests {
     public void Noise () {
       Engine.Reset();
       var perlin = new PerlinNoise();
-      Assert.Equal((0f, 0f), (perlin.Value(3f), perlin.Value(2f, 5f)));
-      Assert.InRange(perlin.Value(0.4f), -1f, 1f);
+      Assert.Equal((Perlin.Noise(0.4f), Perlin.Noise(0.4f, 1.7f), Perlin.Noise(0.4f, 1.7f, 2.2f)), (perlin.Value(0.4f), perlin.Value(0.4f, 1.7f), perlin.Value(0.4f, 1.7f, 2.2f)));
       Assert.Equal(0f, perlin.Value(1, 2, 3, 4));
       Assert.Contains(Debug.logs, l => l.StartsWith("Error"));
 

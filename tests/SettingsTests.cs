@@ -114,7 +114,7 @@ namespace Games.Tests {
       Assert.Equal(new[] { "tutorial_trackingConsent_show" }, FirebaseAnalytics.loggedEvents);
       Assert.True(privacy.consentPromptSeen);
       Engine.RunFor(1.5f);
-      void Click (string button) => ui.transform.Find("Expanded/" + button).GetComponent<Button>().onClick.Invoke();
+      void Click (string button) => Host.Click(ui, "Expanded/" + button);
       Click("PrivacyPolicyButton");
       Assert.Equal(new[] { "http://policy/" }, Application.openedURLs);
       Click("AcceptButton");

@@ -19,7 +19,6 @@ namespace Games.Tests {
   public class UserInterfaceTests {
     static CanvasGroup Group (string name = "Group") => new GameObject(name).AddComponent<CanvasGroup>();
     static Button NewButton () => new GameObject("Button").AddComponent<Button>();
-    static void Click (Component root, string child) => root.transform.Find(child).GetComponent<Button>().onClick.Invoke();
     static UIBlockContainer Box (UIBlock block) => block.transform.parent.GetComponent<UIBlockContainer>();
     static TestUIBlock Spawn (State state, bool modal = false, bool collapsible = true) => UIBlock.SpawnAndShow<TestUIBlock>("UIBlocks/Test", state, modal, collapsible);
 
@@ -71,7 +70,7 @@ namespace Games.Tests {
       Assert.Equal(1f, blocks[2].transform.localScale.x);
       Assert.Equal(1f, ViewportManager.instance.blur);
       Assert.Equal(1f, CloseAlpha(ui));
-      Click(ui, "CloseButton");
+      Host.Click(ui, "CloseButton");
       Engine.RunFor(1);
       Assert.Equal(State.Collapsed, blocks[2].state);
       Assert.Equal(0f, ViewportManager.instance.blur);
@@ -196,9 +195,9 @@ namespace Games.Tests {
       var color = Assert.Single(Object.FindObjectsOfType<ColorUI>());
       var window = color.GetComponent<UIWindow>();
       Assert.Same(UserInterface_Old.UIManager.instance.transform, window.transform.parent);
-      Click(color, "ColorButton");
+      Host.Click(color, "ColorButton");
       Assert.False(cube.gameObject.activeSelf);
-      Click(color, "CloseButton");
+      Host.Click(color, "CloseButton");
       Assert.False(window.gameObject.activeSelf);
       Assert.Same(window, UserInterface_Old.UIManager.instance.CreateAndShowWindow("CubeUI"));
       window.hasCloseButton = false;

@@ -27,10 +27,11 @@ public class AudioPlayer : Behavior {
     }
 
     /// <summary>
-    /// Moves playback by seconds (back when negative), wrapping within the clip.
+    /// Moves playback by seconds of real time (back when negative), which the pitch scales into clip
+    /// time, wrapping within the clip.
     /// </summary>
     public void Skip (float seconds) {
-        _source.time = (float)MathE.AbsMod(_source.time + seconds, _source.clip.length);
+        _source.time = (float)MathE.AbsMod(_source.time + seconds * _source.pitch, _source.clip.length);
     }
     #endregion
 

@@ -28,8 +28,12 @@ namespace UnityEngine
 
     public static class Debug
     {
-        // Every message logged since the last Engine.Reset, prefixed by its level.
-        public static readonly List<string> logs = new List<string>();
+        static readonly List<string> _logs = new List<string>();
+
+        // A copy of every message logged since the last Engine.Reset, prefixed by its level (messages may come from other threads).
+        public static List<string> logs { get { lock (_logs) return new List<string>(_logs); } }
+
+        internal static void Clear() { lock (_logs) _logs.Clear(); }
 
         public static void Log(object message) => Write("Log", message);
         public static void LogWarning(object message) => Write("Warning", message);
@@ -38,7 +42,7 @@ namespace UnityEngine
         static void Write(string level, object message)
         {
             var line = level + ": " + message;
-            lock (logs) logs.Add(line);
+            lock (_logs) _logs.Add(line);
             Console.WriteLine(line);
         }
     }

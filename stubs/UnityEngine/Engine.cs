@@ -34,7 +34,7 @@ namespace UnityEngine
             Screen.width = 1920;
             Screen.height = 1080;
             Resources._cache.Clear();
-            lock (Debug.logs) Debug.logs.Clear();
+            Debug.Clear();
         }
 
         public static void Frame(float deltaTime = 1f / 60f)

@@ -90,7 +90,6 @@ namespace UnityEngine
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             clone._name = source._name + "(Clone)";
             Transform st = source.transform, ct = clone.transform;
-            ct.localScale = st.localScale;
             ct.localPosition = position ?? st.position;
             ct.localRotation = rotation ?? st.rotation;
             clone.MakeLive();
