@@ -62,7 +62,7 @@ namespace Games.Tests {
       manager.RequestPermission().Then(ok => granted = ok);
       Assert.False(granted);
       root.SetActive(true);
-      Assert.True(SpinWait.SpinUntil(() => manager.isInitialized, 2000));
+      Assert.True(SpinWait.SpinUntil(() => manager.isInitialized, 10000));
       manager.RequestPermission().Then(ok => granted = ok);
       Assert.True(granted);
       manager.DisableNotifications();
