@@ -31,7 +31,7 @@ namespace Games.Tests {
       return manager;
     }
 
-    // Job 8: D key and a four-finger lift open DebugUI; its buttons open ConfigUI, CustomControlsUI and set the language from config.
+    // Job 8: D key and a four-finger lift open DebugUI; its buttons open ConfigUI, CustomControlsUI (closed by its close button) and set the language from config.
     [Fact]
     public void Debug_GestureOpensWindowsAndLanguage () {
       Host.Start();
@@ -50,7 +50,9 @@ namespace Games.Tests {
       Host.Click(main, "ConfigButton");
       Assert.Single(UnityEngine.Object.FindObjectsOfType<ConfigUI>());
       Host.Click(main, "CustomControlsButton");
-      Assert.Contains(UnityEngine.Object.FindObjectsOfType<UIWindow>(), w => w.name.StartsWith("CustomControlsUI"));
+      var custom = Assert.Single(UnityEngine.Object.FindObjectsOfType<UIWindow>(), w => w.name.StartsWith("CustomControlsUI"));
+      Host.Click(custom, "CloseButton");
+      Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<UIWindow>(), w => w.name.StartsWith("CustomControlsUI"));
       ConfigManager.instance.AddOverrides(new ConfigData { strings = new Dictionary<string, string> { ["settings.languageOverride"] = "French" } });
       Host.Click(main, "LanguageButton");
       Assert.Equal("French", I2.Loc.LocalizationManager.CurrentLanguage);

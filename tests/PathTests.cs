@@ -75,17 +75,16 @@ namespace Games.Tests {
       Assert.True(m.visibilityState == PathManager.VisibilityState.Visible && m.viewZoom == 0.75f && cam.localPosition.z == -14);
     }
 
-    // Job 21: PathInput drag scrolls the view; a tap on a node's overlay collider focuses and selects the node.
+    // Job 21: PathInput drag scrolls the view; a tap on a node (its overlay stands on it) focuses and selects that node.
     [Fact]
     public void InputDragsAndTaps () {
       var (m, n, cam) = Scene();
       Host.Drag(new Vector2(900, 800), new Vector2(900, 300));
       Engine.RunFor(1);
       Assert.InRange(m.viewPosition, 4.9f, 5.1f);
-      foreach (var node in n) Host.Get<PathNodeOverlay>(node, "_overlay").transform.position = node.transform.position;
-      Host.TapWorld(n[3].transform.position);
+      Host.TapWorld(n[2].transform.position);
       Engine.RunFor(1);
-      Assert.True(m.viewPosition == 9 && m.viewZoom == 1);
+      Assert.True(m.viewPosition == 6 && m.viewZoom == 1);
     }
   }
 }

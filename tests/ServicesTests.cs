@@ -68,7 +68,7 @@ namespace Games.Tests {
       manager.DisableNotifications();
     }
 
-    // Job 6: Enable subscribes once and gets the token; Disable unsubscribes and deletes it.
+    // Job 6: Enable subscribes once, and the new token and a message reach their handlers; Disable unsubscribes and deletes the token.
     [Fact]
     public void Notifications_EnableDisableSubscribeAndToken () {
       Host.Start();
@@ -78,8 +78,12 @@ namespace Games.Tests {
       manager.EnableNotifications();
       Assert.Equal(before + 1, FirebaseMessaging.tokenReceivedHandlers);
       Assert.True(FirebaseMessaging.TokenRegistrationOnInitEnabled);
-      Assert.NotNull(FirebaseInstanceId.DefaultInstance.token);
+      var token = FirebaseInstanceId.DefaultInstance.token;
+      Assert.Contains(Debug.logs, l => l.Contains("Received Registration Token: " + token));
+      FirebaseMessaging.Deliver(new FirebaseMessage());
       manager.DisableNotifications();
+      FirebaseMessaging.Deliver(new FirebaseMessage());
+      Assert.Single(Debug.logs, l => l.Contains("Received a new message"));
       Assert.Equal(before, FirebaseMessaging.tokenReceivedHandlers);
       Assert.False(FirebaseMessaging.TokenRegistrationOnInitEnabled);
       Assert.Null(FirebaseInstanceId.DefaultInstance.token);

@@ -148,13 +148,17 @@ namespace MapSystem
         {
             Show(immediately);
             foreach (var child in children)
+            {
                 child.ShowWithChildren(immediately);
+            }
         }
 
         protected void HideChildren()
         {
             foreach (var child in children)
+            {
                 child.Hide();
+            }
         }
 
         protected override void AwakeBehavior()
@@ -168,7 +172,9 @@ namespace MapSystem
         protected void ShowChildren()
         {
             foreach (var child in children)
+            {
                 child.Show();
+            }
         }
 
         protected abstract void ShowOverlay();

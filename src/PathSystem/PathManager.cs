@@ -112,7 +112,10 @@ public class PathManager : Singleton<PathManager>
 
   public void RemoveAllNodes()
   {
-    _nodes.ForEach(node => PoolManager.instance.Reclaim(node));
+    foreach( var node in _nodes )
+    {
+      PoolManager.instance.Reclaim(node);
+    }
     _nodes.Clear();
   }
 

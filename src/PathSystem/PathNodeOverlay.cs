@@ -22,6 +22,12 @@ public class PathNodeOverlay : PooledBehavior
   {
   }
 
+  // Keeps the overlay on its node, which PathManager positions after the node's index is set.
+  protected void LateUpdate()
+  {
+    transform.position = node.transform.position;
+  }
+
 }
 
 }

@@ -24,11 +24,13 @@ namespace Firebase.Messaging
 
     public sealed class MessageReceivedEventArgs : EventArgs
     {
+        public MessageReceivedEventArgs(FirebaseMessage message) { Message = message; }
         public FirebaseMessage Message { get; }
     }
 
     public sealed class TokenReceivedEventArgs : EventArgs
     {
+        public TokenReceivedEventArgs(string token) { Token = token; }
         public string Token { get; }
     }
 
@@ -36,9 +38,14 @@ namespace Firebase.Messaging
     {
         public static bool TokenRegistrationOnInitEnabled { get; set; } = true;
         public static event EventHandler<TokenReceivedEventArgs> TokenReceived;
-        public static event EventHandler<MessageReceivedEventArgs> MessageReceived { add { } remove { } }
+        public static event EventHandler<MessageReceivedEventArgs> MessageReceived;
 
         public static int tokenReceivedHandlers { get { return TokenReceived?.GetInvocationList().Length ?? 0; } }
+
+        /// <summary>The host's part: a message arriving from the service.</summary>
+        public static void Deliver(FirebaseMessage message) { MessageReceived?.Invoke(null, new MessageReceivedEventArgs(message)); }
+
+        internal static void Register(string token) { TokenReceived?.Invoke(null, new TokenReceivedEventArgs(token)); }
     }
 }
 
@@ -51,7 +58,11 @@ namespace Firebase.InstanceId
 
         public Task<string> GetTokenAsync()
         {
-            if (token == null) token = Guid.NewGuid().ToString("N");
+            if (token == null)
+            {
+                token = Guid.NewGuid().ToString("N");
+                Messaging.FirebaseMessaging.Register(token);
+            }
             return Task.FromResult(token);
         }
 
