@@ -140,7 +140,7 @@ namespace Games.Tests {
       Assert.False(pointer.gameObject.activeSelf);
     }
 
-    // Job 10: moving the window creates/destroys the strips entered/left on the generator; OnOwnerReclaim clears all; no generator logs.
+    // Job 10: moving the window creates/destroys the strips entered/left on the generator (a jump past it: all old, only new); OnOwnerReclaim clears all; no generator logs.
     [Fact]
     public void Endless_WindowAsksGenerator () {
       Engine.Reset();
@@ -152,8 +152,9 @@ namespace Games.Tests {
       watcher.position = 0;
       watcher.position = 5;
       watcher.position = 1;
-      Assert.Equal(new Vector2(-1, 11), watcher.currentWindow);
-      Assert.Equal(new[] { "+-2,0", "+0,10", "--2,3", "+10,15", "+-1,3", "-11,15" }, generator.log);
+      watcher.position = 40;
+      Assert.Equal(new Vector2(38, 50), watcher.currentWindow);
+      Assert.Equal(new[] { "+-2,0", "+0,10", "--2,3", "+10,15", "+-1,3", "-11,15", "--1,11", "+38,50" }, generator.log);
       generator.log.Clear();
       watcher.OnOwnerReclaim();
       Assert.Equal(new[] { "--Infinity,Infinity", "+-2,0", "+0,10" }, generator.log);

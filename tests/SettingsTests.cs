@@ -127,14 +127,16 @@ namespace Games.Tests {
       Assert.False(privacy.trackingConsented);
     }
 
-    // Job 4: shown when the installed version is below force_update's minimum; OnUpdateClicked opens the link.
+    // Job 4: shown when the installed version is below force_update's minimum; OnUpdateClicked opens the platform's link.
     [Fact]
     public void ForceUpdate_ShowsBelowMinimumAndOpensLink () {
       Host.Start();
       var manager = Force("0.9.5");
       Assert.True(manager.showing);
       manager.OnUpdateClicked();
-      Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.example.games" }, Application.openedURLs);
+      Application.platform = RuntimePlatform.IPhonePlayer;
+      manager.OnUpdateClicked();
+      Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.example.games", "https://apps.apple.com/app/id0000000000" }, Application.openedURLs);
     }
 
     // Job 4 rules: equal or newer version not shown; ForceUpdateResource Serialize/Deserialize round trip.

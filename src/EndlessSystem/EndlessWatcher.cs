@@ -21,7 +21,8 @@ public class EndlessWatcher : Behavior {
 
     /// <summary>
     /// Each edge is handled separately. E.g. moving the window from (0,10) to (2,12) destroys 0..2
-    /// and creates 10..12.
+    /// and creates 10..12. Each range stops at the other window, so a jump past the old window
+    /// destroys all of it and creates only the new one.
     /// </summary>
     public void UpdateVisibleWindow () {
         var oldWindow = currentWindow;
@@ -29,17 +30,17 @@ public class EndlessWatcher : Behavior {
 
         // Register window changes on generator
         if (newWindow[0] > oldWindow[0]) {
-            _generator.DestroyElementsInRange(oldWindow[0], newWindow[0]);
+            _generator.DestroyElementsInRange(oldWindow[0], Mathf.Min(newWindow[0], oldWindow[1]));
         }
         if (newWindow[0] < oldWindow[0]) {
-            _generator.CreateElementsInRange(newWindow[0], oldWindow[0]);
+            _generator.CreateElementsInRange(newWindow[0], Mathf.Min(oldWindow[0], newWindow[1]));
         }
 
         if (newWindow[1] < oldWindow[1]) {
-            _generator.DestroyElementsInRange(newWindow[1], oldWindow[1]);
+            _generator.DestroyElementsInRange(Mathf.Max(newWindow[1], oldWindow[0]), oldWindow[1]);
         }
         if (newWindow[1] > oldWindow[1]) {
-            _generator.CreateElementsInRange(oldWindow[1], newWindow[1]);
+            _generator.CreateElementsInRange(Mathf.Max(oldWindow[1], newWindow[0]), newWindow[1]);
         }
 
         // Update window

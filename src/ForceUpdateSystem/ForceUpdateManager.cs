@@ -30,8 +30,9 @@ public class ForceUpdateManager : Singleton<ForceUpdateManager> {
 
     public void OnUpdateClicked () {
         if (_resource == null) return;
-        // Always opens the Android link, whatever the platform.
-        Application.OpenURL(_resource.downloadUrlAndroid);
+        Application.OpenURL(Application.platform == RuntimePlatform.IPhonePlayer
+            ? _resource.downloadUrlIOS
+            : _resource.downloadUrlAndroid);
     }
 
     protected void CheckShow () {

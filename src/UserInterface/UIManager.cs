@@ -301,6 +301,7 @@ namespace UserInterface {
       // The map entry is dropped only after the layout update, because ContainerForBlock is still
       // used there.
       _blockContainers.Remove(block);
+      _blocks.Remove(block);
       PoolManager.instance.Reclaim(container);
       PoolManager.instance.Reclaim(block);
     }

@@ -8,6 +8,8 @@ namespace UnityEngine
     {
         public static string version { get; set; } = "1.0.0";
         public static string identifier { get; set; } = "com.DefaultCompany.Games";
+        // The device the app runs on; the host sets it.
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
         public static readonly List<string> openedURLs = new List<string>();
 
         public static void OpenURL(string url) => openedURLs.Add(url);
@@ -16,9 +18,12 @@ namespace UnityEngine
         {
             version = "1.0.0";
             identifier = "com.DefaultCompany.Games";
+            platform = RuntimePlatform.Android;
             openedURLs.Clear();
         }
     }
+
+    public enum RuntimePlatform { Android, IPhonePlayer }
 
     public static class Screen
     {

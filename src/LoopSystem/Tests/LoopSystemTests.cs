@@ -35,14 +35,6 @@ namespace LoopSystem.Tests {
             Conductor.instance.Play();
 
             LoadLoops();
-
-            // PlayAll needs _loops already filled when this delay fires. The delay is 0.01 s and
-            // ignores timescale.
-            DOVirtual.DelayedCall(
-                0.01f,
-                () => PlayAll(),
-                ignoreTimeScale:true
-            );
         }
 
         [Inspect]
@@ -145,6 +137,14 @@ namespace LoopSystem.Tests {
                 ( loops ) => {
                     // The indices used above expect three loops here.
                     _loops = loops.ToList();
+
+                    // The loops are in, so PlayAll can index them when this delay fires. The delay
+                    // is 0.01 s and ignores timescale.
+                    DOVirtual.DelayedCall(
+                        0.01f,
+                        () => PlayAll(),
+                        ignoreTimeScale:true
+                    );
                 }
             ).Catch( ( error ) => {
                 // On failure _loops stays empty, so every Play and Stop method throws.
