@@ -31,7 +31,7 @@ namespace Games.Tests {
       return manager;
     }
 
-    // Job 8: D key and a four-finger lift open DebugUI; its buttons open ConfigUI, CustomControlsUI (closed by its close button) and set the language from config.
+    // D key and a four-finger lift open DebugUI; its buttons open ConfigUI, CustomControlsUI (closed by its close button) and set the language from config.
     [Fact]
     public void Debug_GestureOpensWindowsAndLanguage () {
       Host.Start();
@@ -58,7 +58,7 @@ namespace Games.Tests {
       Assert.Equal("French", I2.Loc.LocalizationManager.CurrentLanguage);
     }
 
-    // Job 8: one row per test; a running test keeps its variant when shown; checkbox and dropdown set/stop; reopening does not duplicate rows.
+    // One row per test; a running test keeps its variant when shown; checkbox and dropdown set/stop; reopening does not duplicate rows.
     [Fact]
     public void Debug_ConfigRowsSetAndStopVariants () {
       Host.Start();
@@ -89,7 +89,7 @@ namespace Games.Tests {
       Assert.DoesNotContain(Debug.logs, l => l.StartsWith("Error"));
     }
 
-    // Job 8: FPSMonitor samples every 2 s of unscaled time, keeping max and running average (timeScale 0 does not stall it).
+    // FPSMonitor samples every 2 s of unscaled time, keeping max and running average (timeScale 0 does not stall it).
     [Fact]
     public void Debug_FPSMonitorMeasures () {
       Engine.Reset();
@@ -103,7 +103,7 @@ namespace Games.Tests {
       Assert.Equal(45f, fps.avgFPS, 0);
     }
 
-    // Job 9: forced on by config, a marker drops on a finger, follows it, lifts when it ends and returns to the pool.
+    // Forced on by config, a marker drops on a finger, follows it, lifts when it ends and returns to the pool.
     [Fact]
     public void DemoTouches_MarkerFollowsFingerWhenForced () {
       Host.Start();
@@ -123,7 +123,7 @@ namespace Games.Tests {
       Assert.False(pointer.gameObject.activeSelf);
     }
 
-    // Job 9 rules: no markers unless enabled; turning markers off mid-touch lifts and reclaims them.
+    // No markers unless enabled; turning markers off mid-touch lifts and reclaims them.
     [Fact]
     public void DemoTouches_OffUnlessEnabled () {
       Host.Start();
@@ -140,7 +140,7 @@ namespace Games.Tests {
       Assert.False(pointer.gameObject.activeSelf);
     }
 
-    // Job 10: moving the window creates/destroys the strips entered/left on the generator (a jump past it: all old, only new); OnOwnerReclaim clears all; no generator logs.
+    // Moving the window creates/destroys the strips entered/left on the generator (a jump past it: all old, only new); OnOwnerReclaim clears all; no generator logs.
     [Fact]
     public void Endless_WindowAsksGenerator () {
       Engine.Reset();
@@ -162,7 +162,7 @@ namespace Games.Tests {
       Assert.Contains(Debug.logs, l => l.StartsWith("Error") && l.Contains("No generator"));
     }
 
-    // Job 11: S and P toggle their modes and switch across; paused mode stops time and audio, and leaving it restores both.
+    // S and P toggle their modes and switch across; paused mode stops time and audio, and leaving it restores both.
     [Fact]
     public void Footage_KeysToggleCaptureModes () {
       Host.Start();

@@ -14,14 +14,14 @@ namespace Games.Tests {
       public override void OnSelected () => selected++;
     }
 
-    static Node N (string id, float x, MapNode parent = null) {
+    static Node NewNode (string id, float x, MapNode parent = null) {
       var o = Host.Inactive(id);
       var c = new GameObject("Collider"); c.transform.SetParent(o.transform);
-      var k = new GameObject("Children"); k.transform.SetParent(o.transform);
+      var children = new GameObject("Children"); children.transform.SetParent(o.transform);
       var n = o.AddComponent<Node>();
-      var k2 = c.AddComponent<SphereCollider>(); k2.enabled = false;
-      Host.Set(n, "_collider", k2);
-      Host.Set(n, "_childrenContainer", k);
+      var collider = c.AddComponent<SphereCollider>(); collider.enabled = false;
+      Host.Set(n, "_collider", collider);
+      Host.Set(n, "_childrenContainer", children);
       o.SetActive(true);
       n.Initialize(id);
       parent?.AddChild(n);
@@ -29,26 +29,26 @@ namespace Games.Tests {
       return n;
     }
 
-    static GameObject C (string name, GameObject parent) { var o = new GameObject(name); o.transform.SetParent(parent.transform); return o; }
+    static GameObject Child (string name, GameObject parent) { var o = new GameObject(name); o.transform.SetParent(parent.transform); return o; }
 
     // The scene: camera, MapManager wired before it wakes, tree r → (a → a1, b), Initialize, Show.
     static (MapManager, Node, Node, Node, Node) Scene () {
       Host.Start();
       var cam = new GameObject("Main Camera").AddComponent<Camera>();
       var go = Host.Inactive("Map");
-      var back = C("Back", go);
+      var back = Child("Back", go);
       var bb = back.AddComponent<UIIconButton>();
       Host.Set(bb, "_canvasGroup", back.AddComponent<CanvasGroup>());
       Host.Set(bb, "_button", back.AddComponent<Button>());
       var m = go.AddComponent<MapManager>();
-      var box = C("Container", go); var outer = C("Outer", box); var inner = C("Inner", outer); var view = C("View", inner);
+      var box = Child("Container", go); var outer = Child("Outer", box); var inner = Child("Inner", outer); var view = Child("View", inner);
       view.transform.localPosition = new Vector3(0, 0, -5);
       foreach (var (f, v) in new (string, object)[] { ("_backButton", bb), ("_container", box), ("_input", go.AddComponent<MapInput>()),
-          ("_map", C("Map", box)), ("_overlayCanvas", C("Overlay", go).AddComponent<Canvas>()), ("_uiCanvas", C("UI", go).AddComponent<Canvas>()),
+          ("_map", Child("Map", box)), ("_overlayCanvas", Child("Overlay", go).AddComponent<Canvas>()), ("_uiCanvas", Child("UI", go).AddComponent<Canvas>()),
           ("_viewOuter", outer), ("_viewInner", inner), ("_viewContaner", view) }) Host.Set(m, f, v);
       back.GetComponent<Button>().onClick.AddListener(m.OnBackButtonPressed);
       go.SetActive(true);
-      var r = N("r", 0); var a = N("a", -2, r); var a1 = N("a1", 0.5f, a); var b = N("b", 2, r);
+      var r = NewNode("r", 0); var a = NewNode("a", -2, r); var a1 = NewNode("a1", 0.5f, a); var b = NewNode("b", 2, r);
       m.Initialize(r, cam.transform);
       m.Show();
       Engine.Frame();
@@ -67,7 +67,7 @@ namespace Games.Tests {
       }
     }
 
-    // Job 16: Initialize/Show/Hide, SelectNode by node and id, animated select moves the view, back button.
+    // Initialize/Show/Hide, SelectNode by node and id, animated select moves the view, back button.
     [Fact]
     public void SelectsNodesAndMovesTheView () {
       var (m, r, a, a1, b) = Scene();
@@ -101,7 +101,7 @@ namespace Games.Tests {
       Assert.Equal(Vector3.zero, Camera.main.transform.position);
     }
 
-    // Job 16: through the hierarchy (up then down), unknown ids reject, SelectParentNode rejects at the root.
+    // Through the hierarchy (up then down), unknown ids reject, SelectParentNode rejects at the root.
     [Fact]
     public void WalksTheHierarchyAndRejects () {
       var (m, r, a, a1, b) = Scene();
@@ -121,7 +121,7 @@ namespace Games.Tests {
       Assert.True(done && m.selectedNode == a1 && a1.selected == 1);
     }
 
-    // Job 16: MapInput tap ignores a locked node and selects an unlocked one; drag rotates; pinch zooms, full zoom-out goes to the parent.
+    // MapInput tap ignores a locked node and selects an unlocked one; drag rotates; pinch zooms, full zoom-out goes to the parent.
     [Fact]
     public void InputTapsDragsAndPinches () {
       var (m, r, a, a1, b) = Scene();
@@ -142,15 +142,15 @@ namespace Games.Tests {
       Assert.True(Quaternion.Angle(m.rotation, Quaternion.identity) > 30);
     }
 
-    // Job 16: MapNode AddChild/RemoveChild/ContainsDescendant/Select/Unselect/Unlock/ShowWithChildren.
+    // MapNode AddChild/RemoveChild/ContainsDescendant/Select/Unselect/Unlock/ShowWithChildren.
     [Fact]
     public void NodeTree () {
       Engine.Reset();
-      var r = N("r", 0); var a = N("a", 1, r); var a1 = N("a1", 0, a);
+      var r = NewNode("r", 0); var a = NewNode("a", 1, r); var a1 = NewNode("a1", 0, a);
       Assert.True(r.ContainsDescendant(a1) && !a.ContainsDescendant(r) && a1.parent == a);
       Assert.Same(a.transform, a1.transform.parent.parent);
       a.Select();
-      var x = N("x", 2, a);
+      var x = NewNode("x", 2, a);
       Assert.True(x.collider.enabled && x.interactiveState == MapNode.InteractiveState.Interactive);
       a.Unselect();
       Assert.True(!a1.collider.enabled && a1.overlay == 0 && a.selectedState == MapNode.SelectedState.Unselected);

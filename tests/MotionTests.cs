@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Games.Tests {
   public class MotionTests {
-    static Tween L (Func<float> get, Action<float> set, float d) => DOTween.To(() => get(), v => set(v), 1f, d).SetEase(Ease.Linear);
+    static Tween Linear (Func<float> get, Action<float> set, float d) => DOTween.To(() => get(), v => set(v), 1f, d).SetEase(Ease.Linear);
 
     // A component of type T on an object that wakes after `wire` has set its fields.
     static T Make<T> (Action<T> wire = null, Transform parent = null) where T : Component {
@@ -41,7 +41,7 @@ namespace Games.Tests {
       Assert.Equal(TestBehavior.Result.Passed, test.result);
 
       float x = 0, y = 0, z = 0; var done = false;
-      var b = new Between(L(() => x, v => x = v, 1f)).Join(L(() => y, v => y = v, 0.5f)).Insert(0.5f, L(() => z, v => z = v, 0.5f)).AppendInterval(0.5f);
+      var b = new Between(Linear(() => x, v => x = v, 1f)).Join(Linear(() => y, v => y = v, 0.5f)).Insert(0.5f, Linear(() => z, v => z = v, 0.5f)).AppendInterval(0.5f);
       b.Promise().Then(() => done = true);
       Engine.RunFor(0.5f);
       Assert.Equal((0.5f, 1f, 0f), ((float)Math.Round(x, 2), y, (float)Math.Round(z, 2)));
@@ -53,13 +53,13 @@ namespace Games.Tests {
       Assert.False(b.playing);
 
       x = 0;
-      b.KillAndReset().Append(L(() => x, v => x = v, 1f)).SetEase(Ease.InQuad).SetLoops(2);
+      b.KillAndReset().Append(Linear(() => x, v => x = v, 1f)).SetEase(Ease.InQuad).SetLoops(2);
       Engine.RunFor(0.5f);
       Assert.Equal(0.25f, x, 2);
       Engine.RunFor(1.6f);
       Assert.Equal(0f, x);
       float k = 0;
-      b.KillAndReset().Append(L(() => k, v => k = v, 1f));
+      b.KillAndReset().Append(Linear(() => k, v => k = v, 1f));
       Engine.RunFor(0.2f);
       b.KillAndReset();
       Assert.Equal(1f, k);

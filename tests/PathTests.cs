@@ -32,7 +32,7 @@ namespace Games.Tests {
 
     static bool Settles (IPromise p, float seconds = 1) { int r = 0; p.Then(() => r = 1).Catch(_ => r = 2); Engine.RunFor(seconds); return r == 1; }
 
-    // Job 21: AddNode places nodes and spawns their overlays; GetNode/GetIndexOfNode; RemoveAllNodes; LockablePathNode.Unlock.
+    // AddNode places nodes and spawns their overlays; GetNode/GetIndexOfNode; RemoveAllNodes; LockablePathNode.Unlock.
     [Fact]
     public void BuildsThePath () {
       var (m, n, _) = Scene();
@@ -50,7 +50,7 @@ namespace Games.Tests {
       Assert.True(m.GetNode(0) == null && m.GetIndexOfNode("n0") == -1);
     }
 
-    // Job 21: Show/Hide, viewPosition clamped to viewPositionRange, FocusNode, FocusNodeAnimated, SelectNode, FocusAndSelectNodeAnimated by node and id (unknown id rejects).
+    // Show/Hide, viewPosition clamped to viewPositionRange, FocusNode, FocusNodeAnimated, SelectNode, FocusAndSelectNodeAnimated by node and id (unknown id rejects).
     [Fact]
     public void ScrollsFocusesAndSelects () {
       var (m, n, cam) = Scene();
@@ -75,7 +75,7 @@ namespace Games.Tests {
       Assert.True(m.visibilityState == PathManager.VisibilityState.Visible && m.viewZoom == 0.75f && cam.localPosition.z == -14);
     }
 
-    // Job 21: PathInput drag scrolls the view; a tap on a node (its overlay stands on it) focuses and selects that node.
+    // PathInput drag scrolls the view; a tap on a node (its overlay stands on it) focuses and selects that node.
     [Fact]
     public void InputDragsAndTaps () {
       var (m, n, cam) = Scene();

@@ -19,7 +19,7 @@ namespace Games.Tests {
       return failures;
     }
 
-    // Job 5: purchase before Initialize, of an unknown id, and declined by the store each report their failure.
+    // Purchase before Initialize, of an unknown id, and declined by the store each report their failure.
     [Fact]
     public void IAP_FailuresReported () {
       Host.Start();
@@ -33,7 +33,7 @@ namespace Games.Tests {
       Assert.Equal(new[] { Reason.PurchasingUnavailable, Reason.ProductUnavailable, Reason.PaymentDeclined }, failures);
     }
 
-    // Job 5 rules: a paid answer's receipt is rejected → SignatureInvalid, no success; non-consumable failures raise nothing.
+    // A paid answer's receipt is rejected → SignatureInvalid, no success; non-consumable failures raise nothing.
     [Fact]
     public void IAP_ReceiptRejectedAndNonConsumableIgnored () {
       Host.Start();
@@ -52,7 +52,7 @@ namespace Games.Tests {
       Assert.Single(failures);
     }
 
-    // Job 6: initializes on wake; RequestPermission false before that, true after.
+    // Initializes on wake; RequestPermission false before that, true after.
     [Fact]
     public void Notifications_InitializeOnWakeThenPermission () {
       Host.Start();
@@ -68,7 +68,7 @@ namespace Games.Tests {
       manager.DisableNotifications();
     }
 
-    // Job 6: Enable subscribes once, and the new token and a message reach their handlers; Disable unsubscribes and deletes the token.
+    // Enable subscribes once, and the new token and a message reach their handlers; Disable unsubscribes and deletes the token.
     [Fact]
     public void Notifications_EnableDisableSubscribeAndToken () {
       Host.Start();
@@ -90,7 +90,7 @@ namespace Games.Tests {
       FirebaseMessaging.TokenRegistrationOnInitEnabled = true;
     }
 
-    // Job 7: Trigger sums a frame's requests into one impact played in Update, not carried over.
+    // Trigger sums a frame's requests into one impact played in Update, not carried over.
     [Fact]
     public void Haptics_TriggerSumsWithinFrame () {
       Host.Start();
@@ -105,7 +105,7 @@ namespace Games.Tests {
       Assert.Equal(new[] { Feedback.ImpactHeavy }, iOSHapticFeedback.triggered);
     }
 
-    // Job 7 rules: TriggerNow by thirds, TriggerSuccess, the example's GUI buttons (a click between buttons plays none).
+    // TriggerNow by thirds, TriggerSuccess, the example's GUI buttons (a click between buttons plays none).
     [Fact]
     public void Haptics_ThirdsSuccessAndExampleButtons () {
       Host.Start();

@@ -24,7 +24,7 @@ namespace Games.Tests {
       return ForceUpdateManager.instance;
     }
 
-    // Job 1: config.parameters loads through the asset source; typed lookups; overrides raise OnChanged.
+    // Config.parameters loads through the asset source; typed lookups; overrides raise OnChanged.
     [Fact]
     public void Config_LoadsLooksUpAndOverrides () {
       Host.Start();
@@ -45,7 +45,7 @@ namespace Games.Tests {
       Assert.Equal(2, changes);
     }
 
-    // Job 1 rules: override wins over data, missing id returns the default (and logs), colours from HTML strings.
+    // Override wins over data, missing id returns the default (and logs), colours from HTML strings.
     [Fact]
     public void Config_OverrideWinsMissingDefaultsColours () {
       Host.Start();
@@ -62,7 +62,7 @@ namespace Games.Tests {
       Assert.Contains(Debug.logs, l => l.StartsWith("Error") && l.Contains("missing"));
     }
 
-    // Job 2: a derived UserData saved to PlayerPrefs loads back as its own data type; nothing stored → false.
+    // A derived UserData saved to PlayerPrefs loads back as its own data type; nothing stored → false.
     [Fact]
     public void UserData_SavesAndLoadsDerivedType () {
       Host.Start();
@@ -73,7 +73,7 @@ namespace Games.Tests {
       Assert.True(back.trackingConsented && back.consentPromptSeen);
     }
 
-    // Job 3: UpdateConsent saves and raises the event once; same answer twice raises none; read back on the next wake.
+    // UpdateConsent saves and raises the event once; same answer twice raises none; read back on the next wake.
     [Fact]
     public void Privacy_UpdateConsentSavesAndReadsBack () {
       Host.Start();
@@ -89,7 +89,7 @@ namespace Games.Tests {
       Assert.True(next.trackingConsented);
     }
 
-    // Job 3 rule: auto consent from config is given in Start.
+    // Auto consent from config is given in Start.
     [Fact]
     public void Privacy_AutoConsentFromConfigInStart () {
       Host.Start();
@@ -100,7 +100,7 @@ namespace Games.Tests {
       Assert.True(privacy.trackingConsented && privacy.consentPromptSeen);
     }
 
-    // Job 3: the prompt spawns Privacy/ConsentUI once (second show logs an error), logs analytics; its buttons answer and hide it.
+    // The prompt spawns Privacy/ConsentUI once (second show logs an error), logs analytics; its buttons answer and hide it.
     [Fact]
     public void Privacy_ConsentPromptButtons () {
       FirebaseAnalytics.loggedEvents.Clear();
@@ -127,7 +127,7 @@ namespace Games.Tests {
       Assert.False(privacy.trackingConsented);
     }
 
-    // Job 4: shown when the installed version is below force_update's minimum; OnUpdateClicked opens the platform's link.
+    // Shown when the installed version is below force_update's minimum; OnUpdateClicked opens the platform's link.
     [Fact]
     public void ForceUpdate_ShowsBelowMinimumAndOpensLink () {
       Host.Start();
@@ -139,7 +139,7 @@ namespace Games.Tests {
       Assert.Equal(new[] { "https://play.google.com/store/apps/details?id=com.example.games", "https://apps.apple.com/app/id0000000000" }, Application.openedURLs);
     }
 
-    // Job 4 rules: equal or newer version not shown; ForceUpdateResource Serialize/Deserialize round trip.
+    // Equal or newer version not shown; ForceUpdateResource Serialize/Deserialize round trip.
     [Fact]
     public void ForceUpdate_NotShownWhenCurrentAndRoundTrips () {
       foreach (var version in new[] { "1.0.0", "1.2" }) {

@@ -32,7 +32,7 @@ namespace Games.Tests {
 
     static float CloseAlpha (UIManager ui) => Host.Get<OldButton>(ui, "_closeButton").GetComponent<CanvasGroup>().alpha;
 
-    // Job 13: Escape → InputListener → InputEventStream → UIManager collapses the front block after 0.1 s; a non-collapsible one stays.
+    // Escape → InputListener → InputEventStream → UIManager collapses the front block after 0.1 s; a non-collapsible one stays.
     [Fact]
     public void BackButton_CollapsesFrontBlock () {
       Host.StartUI();
@@ -50,7 +50,7 @@ namespace Games.Tests {
       Assert.Equal(State.Expanded, fixedBlock.state);
     }
 
-    // Job 26: UIExampleManager spawns test blocks; collapsed row and expanded stack, blur and close button; clicking close collapses.
+    // UIExampleManager spawns test blocks; collapsed row and expanded stack, blur and close button; clicking close collapses.
     [Fact]
     public void Blocks_SpawnLayOutAndClose () {
       var ui = Host.StartUI();
@@ -77,7 +77,7 @@ namespace Games.Tests {
       Assert.Equal(0f, CloseAlpha(ui));
     }
 
-    // Job 26 rules: non-modal expand replaces, modal stacks (front only interactive), non-collapsible front hides close, HideAndRemove.
+    // Non-modal expand replaces, modal stacks (front only interactive), non-collapsible front hides close, HideAndRemove.
     [Fact]
     public void Blocks_ModalStacksAndRemove () {
       var ui = Host.StartUI();
@@ -105,7 +105,7 @@ namespace Games.Tests {
       Assert.Equal(-0.25f, Box(b).position.z, 4);
     }
 
-    // Job 26: a tap on a collapsed block expands it, on an expanded one does nothing, on empty space collapses; Hide/Show move the plane.
+    // A tap on a collapsed block expands it, on an expanded one does nothing, on empty space collapses; Hide/Show move the plane.
     [Fact]
     public void Blocks_TapsAndPlaneVisibility () {
       var ui = Host.StartUI();
@@ -129,7 +129,7 @@ namespace Games.Tests {
       Assert.Equal(1f, plane.position.z, 4);
     }
 
-    // Job 26: MessageUIBlock pages fade across, the new page's FadeInTransition waits then fades in, bad index ignored, expand opens page 0.
+    // MessageUIBlock pages fade across, the new page's FadeInTransition waits then fades in, bad index ignored, expand opens page 0.
     [Fact]
     public void MessageBlock_PagesAndFadeIn () {
       Host.StartUI();
@@ -158,7 +158,7 @@ namespace Games.Tests {
       Assert.Equal(1f, expanded.alpha);
     }
 
-    // Job 26: UIElement fades (a new fade stops the other), UIButton.interactable dims its contents, UISpinner turns in a loop.
+    // UIElement fades (a new fade stops the other), UIButton.interactable dims its contents, UISpinner turns in a loop.
     [Fact]
     public void Elements_FadeDimAndSpin () {
       Host.Start();
@@ -184,7 +184,7 @@ namespace Games.Tests {
       Assert.Equal(270f, icon.transform.localEulerAngles.z, 0);
     }
 
-    // Job 27: the menu button's callback opens the CubeUI window; ColorUI's button hides the cube; the close button returns the window to the pool.
+    // The menu button's callback opens the CubeUI window; ColorUI's button hides the cube; the close button returns the window to the pool.
     [Fact]
     public void Window_CubeColorUIHidesCube () {
       Host.Start();
@@ -204,7 +204,7 @@ namespace Games.Tests {
       Assert.False(window.transform.Find("CloseButton").gameObject.activeSelf);
     }
 
-    // Job 27: UIIconButton visibility shows/hides by fade or at once; setting at once stops a running fade.
+    // UIIconButton visibility shows/hides by fade or at once; setting at once stops a running fade.
     [Fact]
     public void IconButton_Visibility () {
       Host.Start();
