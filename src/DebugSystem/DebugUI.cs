@@ -22,9 +22,9 @@ public class DebugUI : Behavior {
     /// missing.
     /// </summary>
     public void OnLanguageControlClicked() {
-        var item = ConfigManager.instance.String("settings.languageOverride", "Spanish");
-        LogE.Log(this, "Got language: " + item);
-        I2.Loc.LocalizationManager.CurrentLanguage = item;
+        var language = ConfigManager.instance.String("settings.languageOverride", "Spanish");
+        LogE.Log(this, "Got language: " + language);
+        I2.Loc.LocalizationManager.CurrentLanguage = language;
     }
     #endregion
 }

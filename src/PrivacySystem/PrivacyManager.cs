@@ -92,8 +92,8 @@ public class PrivacyManager : Singleton<PrivacyManager>
   protected void TriggerConsentChangedEvent( bool trackingConsented )
   {
     // Copying the delegate first keeps the check and the call on the same set of handlers.
-    var h = OnConsentChanged;
-    if (h != null) h(trackingConsented);
+    var handler = OnConsentChanged;
+    if (handler != null) handler(trackingConsented);
   }
 
   protected override void AwakeBehavior()

@@ -16,17 +16,17 @@ public class UIInput : Behavior {
 		Ray ray = Camera.main.ScreenPointToRay( finger.ScreenPosition );
 
     if ( Physics.Raycast( ray, out hit, float.PositiveInfinity, LayerMask.GetMask("UI") ) ){
-      var c = hit.collider.transform.GetComponent<UIBlockContainer>();
+      var container = hit.collider.transform.GetComponent<UIBlockContainer>();
 
-      if ( c == null ){
+      if ( container == null ){
         return;
       }
 
-      if ( c.block.transition > 0 ){
+      if ( container.block.transition > 0 ){
         return;
       }
 
-      c.block.Expand();
+      container.block.Expand();
     }else{
       UIManager.instance.CollapseFrontExpandedBlock();
     }

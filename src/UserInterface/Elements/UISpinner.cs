@@ -27,7 +27,7 @@ public class UISpinner : UIElement {
 #region Variables
 
   protected float
-    __tweenTransition;
+    _tweenTransition;
 
 #region Processed
 
@@ -49,14 +49,14 @@ public class UISpinner : UIElement {
   /// is clamped.
   /// </summary>
   [Inspect]
-  protected float _tweenTransition {
-    get => __tweenTransition;
+  protected float tweenTransition {
+    get => _tweenTransition;
     set {
-      __tweenTransition = Mathf.Clamp01( value );
-      float r = Mathf.Lerp( 360.0f, 0.0f, _tweenTransition );
-      var q = _icon.transform.localRotation;
-      q.eulerAngles = q.eulerAngles.SetZ( r );
-      _icon.transform.localRotation = q;
+      _tweenTransition = Mathf.Clamp01( value );
+      float degrees = Mathf.Lerp( 360.0f, 0.0f, tweenTransition );
+      var rotation = _icon.transform.localRotation;
+      rotation.eulerAngles = rotation.eulerAngles.SetZ( degrees );
+      _icon.transform.localRotation = rotation;
     }
   }
 
@@ -65,11 +65,11 @@ public class UISpinner : UIElement {
 #region Logic
 
   protected void Animate (){
-    _tweenTransition = 0.0f;
+    tweenTransition = 0.0f;
 
     // Linear ease keeps the spin speed steady across the loop seam. The loop count is large enough
     // to run for as long as the spinner lives.
-    _tween.KillAndReset(true).Append(DOTween.To(() => _tweenTransition, x => _tweenTransition = x, 1.0f, _animationDuration).SetLoops( 99999999 ).SetEase(Ease.Linear));
+    _tween.KillAndReset(true).Append(DOTween.To(() => tweenTransition, x => tweenTransition = x, 1.0f, _animationDuration).SetLoops( 99999999 ).SetEase(Ease.Linear));
   }
 
   /// <summary>
