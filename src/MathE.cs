@@ -102,8 +102,7 @@ public static class MathE {
             throw new ArgumentException("Divisor cannot be 0");
         }
         // Truncated remainder, so the sign follows the dividend: -7 mod 3 gives -1.
-        var val = dividend - divisor * Math.Truncate(dividend / divisor);
-        return val;
+        return dividend - divisor * Math.Truncate(dividend / divisor);
     }
 
     public static double AbsMod (this float dividend, double divisor) {

@@ -6,7 +6,6 @@ public static class StringE {
     public static string Increment (this string number) {
         // A null string counts as 0 and gives "1". Non-numeric text throws, and so does text
         // outside the int range.
-        int _temp = Convert.ToInt32(number);
-        return (_temp + 1).ToString();
+        return (Convert.ToInt32(number) + 1).ToString();
     }
 }

@@ -61,7 +61,7 @@ public class FPSMonitor : Behavior {
         if (timeDelta > updateRateInSeconds) {
             ++updateCount;
 
-            FPS = (float)frameCount/timeDelta;
+            FPS = frameCount/timeDelta;
 
             startFrameCount += frameCount;
             startTime += timeDelta;

@@ -53,8 +53,7 @@ namespace LoopSystem
                 var conductorBeat = Conductor.instance.audioBeat - beatOffset;
                 // Wrapping keeps the beat in [0, duration) even when the offset pushes the
                 // conductor beat negative, e.g. beat 2 with offset 5 on an 8-beat loop gives 5.
-                var currentBeat = MathE.AbsMod(conductorBeat, loop.duration);
-                return currentBeat;
+                return MathE.AbsMod(conductorBeat, loop.duration);
             }
         }
 
@@ -66,8 +65,7 @@ namespace LoopSystem
                 var playPosition = currentBeat / loop.duration;
                 // Converts the beat fraction to seconds so audio starts mid-loop at the right
                 // spot, e.g. beat 4 of 8 in a 4-second loop starts at 2 seconds.
-                var currentTime = (float)(playPosition * durationInSeconds);
-                return currentTime;
+                return (float)(playPosition * durationInSeconds);
             }
         }
 

@@ -220,8 +220,7 @@ public class PathManager : Singleton<PathManager>
 
   protected float GetViewPositionForNode( PathNode node )
   {
-    var position = (float)node.index * _nodePadding;
-    return position;
+    return node.index * _nodePadding;
   }
 
   protected void PositionNode( PathNode node )

@@ -34,8 +34,8 @@ public class ThrumManager : Singleton<ThrumManager> {
   protected override void ApplyConfig(){
     base.ApplyConfig();
 
-    _dropoffRate = Singleton<ConfigManager>.instance.Float( "thrum.dropoffRate", 45.0f );
-    _dropoffSteepness = Singleton<ConfigManager>.instance.Float( "thrum.dropoffSteepness", 1.04f );
+    _dropoffRate = ConfigManager.instance.Float( "thrum.dropoffRate", 45.0f );
+    _dropoffSteepness = ConfigManager.instance.Float( "thrum.dropoffSteepness", 1.04f );
   }
 
   protected override void AwakeBehavior(){
@@ -59,9 +59,7 @@ public class ThrumManager : Singleton<ThrumManager> {
     // AbsMod keeps the fraction in 0..1 even when the beat minus the offset is negative, so the
     // pulse repeats every beat.
     float t = (float)MathE.AbsMod( b, 1.0 );
-    float i = Mathf.Pow( s, -r * t );
-
-    return i;
+    return Mathf.Pow( s, -r * t );
   }
 
 #endregion

@@ -13,7 +13,7 @@ namespace UserDataSystem {
     /// </summary>
     public bool Load()
     {
-      string jsonString = Singleton<UserDataManager>.instance.GetString( key );
+      string jsonString = UserDataManager.instance.GetString( key );
 
       if ( jsonString == null || jsonString.Length == 0 ){
         return false;
@@ -28,7 +28,7 @@ namespace UserDataSystem {
     {
       // Serialize must return a UserDataData, or the cast yields null.
       string jsonData = (Serialize() as UserDataData).ToJson();
-      Singleton<UserDataManager>.instance.SetString( key, jsonData );
+      UserDataManager.instance.SetString( key, jsonData );
     }
 
     public abstract SerializedData Serialize ();

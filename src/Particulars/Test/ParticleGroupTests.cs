@@ -16,8 +16,7 @@ namespace Particulars.Test
 		{
 			base.Start();
 			
-			var particleGroup = _particleGroup;
-			var particleSystem = particleGroup.particleSystem;
+			var particleSystem = _particleGroup.particleSystem;
 			// MainModule is a view onto the system, so setting maxParticles through this copy
 			// changes the system itself.
 			var main = particleSystem.main;
@@ -25,13 +24,13 @@ namespace Particulars.Test
 			main.maxParticles = 100;
 			// Checked immediately after each change, so the group must resize within the same
 			// frame.
-			Assert(particleSystem.main.maxParticles == particleGroup.particles.Length);
+			Assert(particleSystem.main.maxParticles == _particleGroup.particles.Length);
 
 			main.maxParticles = 200;
-			Assert(particleSystem.main.maxParticles == particleGroup.particles.Length);
+			Assert(particleSystem.main.maxParticles == _particleGroup.particles.Length);
 
 			main.maxParticles = 50;
-			Assert(particleSystem.main.maxParticles == particleGroup.particles.Length);
+			Assert(particleSystem.main.maxParticles == _particleGroup.particles.Length);
 
 			Pass();
 		}

@@ -9,13 +9,13 @@ public class UIExampleManager : Singleton<UIExampleManager> {
   [Inspect]
   public void SpawnCollapsedTestBlock () {
     // Spawns a non-modal, collapsible test block that pops in collapsed.
-    var tb = UIBlock.SpawnAndShow<TestUIBlock>( "UIBlocks/Test", UIBlock.State.Collapsed, false, true );
+    UIBlock.SpawnAndShow<TestUIBlock>( "UIBlocks/Test", UIBlock.State.Collapsed, false, true );
   }
 
   [Inspect]
   public void SpawnExpandedTestBlock () {
     // Same as above, but the block starts fully expanded.
-    var tb = UIBlock.SpawnAndShow<TestUIBlock>( "UIBlocks/Test", UIBlock.State.Expanded, false, true );
+    UIBlock.SpawnAndShow<TestUIBlock>( "UIBlocks/Test", UIBlock.State.Expanded, false, true );
   }
 
   protected override void AwakeBehavior () {
