@@ -18,10 +18,10 @@ public class HapticManager : Singleton<HapticManager> {
     public void TriggerNow (float volume) {
         // Thirds of the 0..1 range choose light, medium or heavy. Anything over two thirds is
         // heavy.
-        if (volume <= 0.33333334f) {
+        if (volume <= 1f/3f) {
             iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactLight);
         }
-        else if (volume <= 0.6666667f) {
+        else if (volume <= 2f/3f) {
             iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactMedium);
         }
         else {

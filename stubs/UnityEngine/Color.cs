@@ -22,7 +22,7 @@ namespace UnityEngine
         public static bool operator ==(Color x, Color y)
         {
             float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
-            return dr * dr + dg * dg + db * db + da * da < 9.99999944E-11f;
+            return dr * dr + dg * dg + db * db + da * da < 1e-5f * 1e-5f;
         }
         public static bool operator !=(Color x, Color y) => !(x == y);
 
